@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 
 using gridmodule_configtool.SML_Communication;
 
-using gridmodule_configtool.ROConfig;
 
 namespace gridmodule_configtool.GUI
 {

@@ -5,7 +5,6 @@ using System.IO.Ports;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using gridmodule_configtool.SML_Communication;
-using gridmodule_configtool.Utilities.Logger;
 using gridmodule_configtool.Utilities;
 using System.IO;
 using System.Threading;

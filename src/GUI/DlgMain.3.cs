@@ -8,7 +8,6 @@ using gridmodule_configtool.Properties;
 
 using gridmodule_configtool.SML_Communication;
 
-using gridmodule_configtool.BusinessLayer;
 
 namespace gridmodule_configtool.GUI
 {

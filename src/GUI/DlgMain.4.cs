@@ -36,7 +36,7 @@ namespace gridmodule_configtool.GUI
                         GetProcParameterResponse          rcvMsg;
 
                         // Check the Encoding at first
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         if ((rcvMsg = ReadProcParameter(request)) == null) throw new Exception();
                         // The output encoding must be 0 (EEG) before any EEG action is sent. With
                         // the other encoding the user gets a warning and the device is left
@@ -66,7 +66,7 @@ namespace gridmodule_configtool.GUI
                         GetProcParameterResponse rcvMsg;
 
                         // Check the Encoding at first
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         if ((rcvMsg = ReadProcParameter(request)) == null) throw new Exception();
                         if (rcvMsg.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value == 0) // EEG
                         {
@@ -90,7 +90,7 @@ namespace gridmodule_configtool.GUI
                     {
                         // The device identity comes back as one parameter tree, read in a single
                         // request.
-                        _SML_Message            request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_DeviceId_OBIS);
+                        List<_SML_Message>            request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_DeviceId_OBIS);
                         GetProcParameterResponse rcvMsg;
                         if ((rcvMsg = ReadProcParameter(request)) == null) throw new Exception();
 
@@ -201,7 +201,7 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_r_fim_StatusInputs)
                     {
                         // The status of the inputs arrives as a single unsigned bitmask.
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_StatusInputs_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_StatusInputs_OBIS);
                         requests = Communication.SendReceiveSMLMessage(request);
 
                         foreach (_SML_Message res in requests)
@@ -262,7 +262,7 @@ namespace gridmodule_configtool.GUI
                     {
                         // The status word is one unsigned value of at least 42 bits, split into
                         // the rows below.
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_StatusWord_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_StatusWord_OBIS);
                         requests = Communication.SendReceiveSMLMessage(request);
 
                         foreach (_SML_Message res in requests)
@@ -373,7 +373,7 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_r_log_AlarmRegister)
                     {
                         // The alarm register is one unsigned value of 64 bits, decoded row by row.
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_log_AlarmRegister_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_log_AlarmRegister_OBIS);
                         requests = Communication.SendReceiveSMLMessage(request);
 
                         // Loop over answer messages
@@ -457,7 +457,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_log_LogOverUndervoltage Click
                     else if (e.Node.Name == Properties.Resources.node_r_log_LogOverUndervoltage)
                     {
-                        _SML_Message request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogOverUndervoltage_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogOverUndervoltage_OBIS);
                         GetProfilePackResponse rcvMsg;
 
                         // Read profile
@@ -547,7 +547,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_log_LogPhaseFailure Click
                     else if (e.Node.Name == Properties.Resources.node_r_log_LogPhaseFailure) // Log phase failure
                     {
-                        _SML_Message request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogPhaseFailure_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogPhaseFailure_OBIS);
                         GetProfilePackResponse rcvMsg;
 
                         // Read profile
@@ -620,7 +620,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_log_LogPhaseAngleMonitor Click
                     else if (e.Node.Name == Properties.Resources.node_r_log_LogPhaseAngleMonitor)
                     {
-                        _SML_Message request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogPhaseAngleMonitor_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogPhaseAngleMonitor_OBIS);
                         GetProfilePackResponse rcvMsg;
 
                         // Read profile
@@ -693,7 +693,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_log_LogOvercurrent Click
                     else if (e.Node.Name == Properties.Resources.node_r_log_LogOvercurrent)
                     {
-                        _SML_Message request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogOvercurrent_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogOvercurrent_OBIS);
                         GetProfilePackResponse rcvMsg;
 
                         if ((rcvMsg = ReadProfile(request)) == null) throw new Exception();
@@ -766,7 +766,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_log_LogIOStatusChange Click
                     else if (e.Node.Name == Properties.Resources.node_r_log_LogIOStatusChange)
                     {
-                        _SML_Message request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogIOStatusChange_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogIOStatusChange_OBIS);
                         GetProfilePackResponse rcvMsg;
 
                         // Read profile
@@ -889,7 +889,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_log_LogPlugAndPlay Click
                     else if (e.Node.Name == Properties.Resources.node_r_log_LogPlugAndPlay)
                     {
-                        _SML_Message request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogPlugAndPlay_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogPlugAndPlay_OBIS);
                         GetProfilePackResponse rcvMsg;
 
                         // Read profile
@@ -953,7 +953,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_log_LogBridging Click
                     else if (e.Node.Name == Properties.Resources.node_r_log_LogBridging)
                     {
-                        _SML_Message request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogBridging_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_log_LogBridging_OBIS);
                         GetProfilePackResponse rcvMsg;
 
                         // Read profile
@@ -1012,7 +1012,7 @@ namespace gridmodule_configtool.GUI
                     #region Button r_MDP Click
                     else if (e.Node.Name == Properties.Resources.node_r_p_MDP)
                     {
-                        _SML_Message sndMsg;
+                        List<_SML_Message> sndMsg;
 
                         #region Create dialog to get read command
                         UC_ReadEntries uc_ReadEntries = new UC_ReadEntries();
@@ -1245,7 +1245,7 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_w_p_MDPCapturePeriod)
                     {
                         // Read current capture period
-                        _SML_Message messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_p_MDPCapturePeriod_OBIS);
+                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_p_MDPCapturePeriod_OBIS);
                         // The current period is read before the dialog opens so the text box
                         // starts with the device's value.
                         GetProcParameterResponse responseData = ReadProcParameter(messageRead);
@@ -1344,7 +1344,7 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_w_fim_OutputEncoding)
                     {
                         // Read output encoding
-                        _SML_Message messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(messageRead);
 
                         UC_SingleSwitch uc_SingleSwitch = new UC_SingleSwitch();
@@ -1442,7 +1442,7 @@ namespace gridmodule_configtool.GUI
                         dgv.Rows.Add(3);
                         dgv.Rows[0].Cells[0].ReadOnly = true;
                         dgv.Rows[0].Cells[0].Value = Properties.Resources.tbl_Softstart_FixedDelay;
-                        _SML_Message message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_Softstart_FixedDelay_OBIS);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_Softstart_FixedDelay_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(message);
                         if (responseData == null) throw new Exception();
                         dgv.Rows[0].Cells[1].Value = responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value;
@@ -1618,7 +1618,7 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_w_fim_EEG_Softstart)
                     {
                         // Check the encoding first
-                        _SML_Message message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(message);
                         if (responseData == null) throw new Exception();
                         if (responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value == 0) // EEG only
@@ -1775,7 +1775,7 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_w_fim_bin_Softstart)
                     {
                         // Check the encoding first
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         GetProcParameterResponse rcvMsg = ReadProcParameter(request);
                         if (rcvMsg == null) throw new Exception();
                         // Output encoding 1 (binary) is required here; EEG gets its own warning.
@@ -2049,7 +2049,7 @@ namespace gridmodule_configtool.GUI
                         TextBox tb = (TextBox)uc_SingleValue.Controls[0].Controls[0];
 
                         // Read current setting before dialog is shown
-                        _SML_Message messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_DebounceTimeInputSignal_OBIS);
+                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_DebounceTimeInputSignal_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(messageRead);
                         if (responseData == null) throw new Exception();
                         tb.Text = responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value.ToString();
@@ -2137,7 +2137,7 @@ namespace gridmodule_configtool.GUI
                         TextBox tb = (TextBox)uc_SingleValue.Controls[0].Controls[0];
                         
                         // Read current setting before dialog is shown
-                        _SML_Message messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_TimeoutBridgingMode_OBIS);
+                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_TimeoutBridgingMode_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(messageRead);
                         if (responseData == null) throw new Exception();
                         tb.Text = responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value.ToString();
@@ -2234,7 +2234,7 @@ namespace gridmodule_configtool.GUI
                         foreach (DataGridViewColumn column in dgv.Columns) column.SortMode = DataGridViewColumnSortMode.NotSortable;
                         // One request returns all nine current-quality settings as children in a
                         // fixed order, which matches the row order.
-                        _SML_Message message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(message);
                         dgv.Rows.Add(9);
                         dgv.Rows[0].Cells[0].ReadOnly = true;
@@ -2447,7 +2447,7 @@ namespace gridmodule_configtool.GUI
                         foreach (DataGridViewColumn column in dgv.Columns) column.SortMode = DataGridViewColumnSortMode.NotSortable;
                         // One request returns the six angle limits and the time threshold as
                         // children, in row order.
-                        _SML_Message message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_pq_ThreshPhaseAngles_OBIS);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_pq_ThreshPhaseAngles_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(message);
                         dgv.Rows.Add(7);
                         dgv.Rows[0].Cells[0].ReadOnly = true;
@@ -2642,7 +2642,7 @@ namespace gridmodule_configtool.GUI
                         foreach (DataGridViewColumn column in dgv.Columns) column.SortMode = DataGridViewColumnSortMode.NotSortable;
                         // One request returns the four current thresholds and the time threshold
                         // as children, in row order.
-                        _SML_Message message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_pq_ThreshOvercurrents_OBIS);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_pq_ThreshOvercurrents_OBIS);
                         GetProcParameterResponse responseData = ReadProcParameter(message);
                         dgv.Rows.Add(5);
                         dgv.Rows[0].Cells[0].ReadOnly = true;
@@ -2817,7 +2817,7 @@ namespace gridmodule_configtool.GUI
                         GetProcParameterResponse responseData;
 
                         // Check the Encoding first
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         if ((responseData = ReadProcParameter(request)) == null) throw new Exception();
                         // The level drop-down is offered only under EEG encoding.
                         if (responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value == 0) // EEG
@@ -2890,7 +2890,7 @@ namespace gridmodule_configtool.GUI
                         GetProcParameterResponse responseData;
 
                         // Check the Encoding first
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         if ((responseData = ReadProcParameter(request)) == null) throw new Exception();
                         if (responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value == 0) // EEG
                         {
@@ -2960,7 +2960,7 @@ namespace gridmodule_configtool.GUI
                         GetProcParameterResponse responseData;
 
                         // Check encoding first
-                        _SML_Message request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
                         if ((responseData = ReadProcParameter(request)) == null) throw new Exception();
                         if (responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value == 1) // BIN only
                         {
@@ -3056,7 +3056,7 @@ namespace gridmodule_configtool.GUI
                                             Properties.Resources.msg_Attention,
                                             MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
                         {
-                            _SML_Message request = _SML_Message.Build_ExecProcParameterRequest(Properties.Resources.node_x_pq_DeletePhaseFailureRegisters_OBIS);
+                            List<_SML_Message> request = _SML_Message.Build_ExecProcParameterRequest(Properties.Resources.node_x_pq_DeletePhaseFailureRegisters_OBIS);
                             string res = SendWriteRequest(request);
                             if (res == "")
                             {
@@ -3078,7 +3078,7 @@ namespace gridmodule_configtool.GUI
                                             Properties.Resources.msg_Attention,
                                             MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
                         {
-                            _SML_Message request = _SML_Message.Build_ExecProcParameterRequest(Properties.Resources.node_x_p_DeleteMDP_OBIS);
+                            List<_SML_Message> request = _SML_Message.Build_ExecProcParameterRequest(Properties.Resources.node_x_p_DeleteMDP_OBIS);
                             string res = SendWriteRequest(request);
                             if (res == "")
                             {
@@ -3100,7 +3100,7 @@ namespace gridmodule_configtool.GUI
                                             Properties.Resources.msg_Attention,
                                             MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
                         {
-                            _SML_Message request = _SML_Message.Build_ExecProcParameterRequest(Properties.Resources.node_x_log_DeleteLogs_OBIS);
+                            List<_SML_Message> request = _SML_Message.Build_ExecProcParameterRequest(Properties.Resources.node_x_log_DeleteLogs_OBIS);
                             requests = Communication.SendReceiveSMLMessage(request);
 
                             foreach (_SML_Message res in requests)

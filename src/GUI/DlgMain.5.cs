@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using gridmodule_configtool.SML_Communication;
-using gridmodule_configtool.Exceptions;
 using gridmodule_configtool.Properties;
 
 namespace gridmodule_configtool.GUI

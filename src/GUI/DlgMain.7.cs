@@ -8,6 +8,7 @@ using System.IO;
 using System.Windows.Forms;
 using gridmodule_configtool.GUI.UserControls;
 using gridmodule_configtool.Properties;
+using Settings = gridmodule_configtool.Utilities.Settings;
 
 namespace gridmodule_configtool.GUI
 {
@@ -523,7 +524,7 @@ namespace gridmodule_configtool.GUI
 
         private UInt64 GetUInt64SMLValue(string OBISCode)
         {
-            SMLValue _SML = GetValue(OBISCode);
+            Value _SML = GetValue(OBISCode);
             if (_SML != null)
             {
                 return _SML.UnsignedValue.Value;
@@ -537,7 +538,7 @@ namespace gridmodule_configtool.GUI
         }
         private Int32 GetIntSMLValue(string OBISCode)
         {
-            SMLValue _SML = GetValue(OBISCode);
+            Value _SML = GetValue(OBISCode);
             if (_SML != null)
             {
                 return _SML.IntegerValue.Value;

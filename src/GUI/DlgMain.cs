@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Timers;
 using System.Windows.Forms;
-using gridmodule_configtool.Parser;
-using gridmodule_configtool.Util;
 
 namespace gridmodule_configtool.GUI
 {
@@ -22,6 +20,14 @@ namespace gridmodule_configtool.GUI
         private const long SECINDEX_MAX = 0xFFFFFFFF;
         private const int MARGIN_HEIGHT = 140;
         private const int MARGIN_WIDTH = 90;
+        /// <summary>
+        /// Room around a group box in its host (6 on each side), above a grid inside a group box
+        /// (caption and top border) and beside a grid (its border and the space to the right).
+        /// </summary>
+        private const int MARGIN_GROUPBOX_BORDER = 12;
+        private const int MARGIN_GROUPBOX_TOP = 25;
+        private const int MARGIN_DATAGRID = 3;
+        private const int MARGIN_DATAGRID_FREE = 12;
         private const int MDP_CAPTUREPERIOD_MIN = 1;
         private const int MDP_CAPTUREPERIOD_MAX = 3600;
         private const int FIM_SOFTSTART_DELAY_MIN = 0;
