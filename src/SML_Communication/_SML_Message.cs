@@ -94,8 +94,9 @@ namespace gridmodule_configtool.SML_Communication
         {
             // Turns the message into the device's XML text. XmlSerializer's output is reshaped by
             // text replacement, so the steps below depend on its exact indentation and its CRLF
-            // line breaks.
+            // line breaks, which the writer is told to use on every platform.
             StringWriter writer = new StringWriter();
+            writer.NewLine = "\r\n";
             XmlSerializer serializer = new XmlSerializer(typeof(_SML_Message));
             serializer.Serialize(writer, msg);
             string str = writer.ToString();
