@@ -35,7 +35,8 @@ namespace gridmodule_configtool.Tests
                         {
                             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                             {
-                                if (f == dlg || !f.Visible || handled.Contains(f)) continue;
+                                // The progress dialog stays until its background worker ends.
+                                if (f == dlg || f is DlgProgress || !f.Visible || handled.Contains(f)) continue;
                                 handled.Add(f);
                                 Seen.Add(Text(f));
                                 if (answer != null) answer(f);

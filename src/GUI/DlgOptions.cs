@@ -7,7 +7,8 @@ using gridmodule_configtool.Utilities;
 namespace gridmodule_configtool.GUI
 {
     /// <summary>
-    /// Edits the communication settings. They are written to Settings.Instance only on OK.
+    /// Edits the communication settings. They are written to Settings.Instance only on OK;
+    /// Program.Main saves them to settings.xml when the program ends.
     /// </summary>
     public partial class DlgOptions : Form
     {
@@ -67,7 +68,6 @@ namespace gridmodule_configtool.GUI
             settings.PW_Access = textBoxPWAccess.Text;
             settings.FWBlocksCount = (int)numericUpDownFWBlocks.Value;
             settings.MDPBlocksCount = (int)numericUpDownMDPBlocks.Value;
-            settings.Save();
         }
     }
 }
