@@ -29,6 +29,9 @@ namespace gridmodule_configtool.Tests
                     using (DlgMain dlg = new DlgMain())
                     {
                         dlg.Show();
+                        // Mono's WindowsFormsSynchronizationContext posts to one static control made on
+                        // the first UI thread; on this thread background workers would never complete.
+                        typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, dlg);
                         HashSet<Form> handled = new HashSet<Form>();
                         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
                         timer.Tick += (s, e) =>

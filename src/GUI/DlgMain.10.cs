@@ -256,7 +256,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
 
-                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshOvervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
+                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshCritOvervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
                         Properties.Resources.node_w_pq_Settings_ThreshCritOvervoltage_OBIS, 0, 56);
                 }
                 else
@@ -267,7 +267,7 @@ namespace gridmodule_configtool.GUI
 
                 if (!CanceledByUser)
                 {
-                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshOvervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
+                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshUndervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
                         Properties.Resources.node_w_pq_Settings_ThreshUndervoltage_OBIS, 0, 56);
                 }
                 else
@@ -278,7 +278,7 @@ namespace gridmodule_configtool.GUI
 
                 if (!CanceledByUser)
                 {
-                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshOvervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
+                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshCritUndervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
                         Properties.Resources.node_w_pq_Settings_ThreshCritUndervoltage_OBIS, 0, 56);
                 }
                 else
@@ -290,7 +290,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
                     // negative integer
-                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshOvervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
+                    ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshPhaseFailure, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
                         Properties.Resources.node_w_pq_Settings_ThreshPhaseFailure_OBIS, 0, 56);
                 }
                 else
@@ -755,8 +755,9 @@ namespace gridmodule_configtool.GUI
         /// <param name="e">Result of asynchronous operation</param>
         private void backgroundWorkerPSRead_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The progress dialog is disposed first, so the message box is not shown behind it.
-            progressDialog.Dispose();
+            // Closed, not disposed: a dialog disposed inside its own ShowDialog ends the message
+            // box's modal loop instead of its own (Mono), and the program stays modal.
+            progressDialog.Close();
             // The length test keeps Substring from throwing when the result is shorter than the
             // success text. Success is shown as a plain box; everything else, including a user
             // cancel, is shown as an error box.

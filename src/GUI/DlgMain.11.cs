@@ -277,9 +277,9 @@ namespace gridmodule_configtool.GUI
 
       private void backgroundWorkerFWWrite_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
       {
-         // The progress dialog is closed before the result box is shown, so the message is not
-         // hidden behind it.
-         progressDialog.Dispose();
+         // The progress dialog is closed before the result box is shown; disposing it here would
+         // end the result box's modal loop instead of its own.
+         progressDialog.Close();
 
          /// this could be done by a callback-function, but i dont want a function i only use here (K.I.S.S. rules)
          if ((string)e.Result == Properties.Resources.msg_WriteSuccess_fw)

@@ -2169,9 +2169,8 @@ namespace gridmodule_configtool.GUI
                                 try
                                 {
                                     val = UInt64.Parse(tb.Text);
-                                    // The bridging timeout is accepted between 1 and 120
-                                    // inclusive; 0 is rejected.
-                                    if (val >= 1 && val <= 120)
+                                    // The bridging timeout is accepted between 0 and 255.
+                                    if (val >= FIM_TIMEOUTBRIDGINGMODE_MIN && val <= FIM_TIMEOUTBRIDGINGMODE_MAX)
                                     {
                                         ok = true;
                                     }

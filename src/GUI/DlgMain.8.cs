@@ -538,8 +538,9 @@ namespace gridmodule_configtool.GUI
         }
 
         /// <summary>
-        /// Reads the profile over [beginTime, endTime) in chunks of MDPBlocksCount capture periods
-        /// each, so that no single request covers more than one block. Example: MDPBlocksCount 10,
+        /// Reads the profile over [beginTime, endTime] in chunks of MDPBlocksCount capture periods
+        /// each. The device's range includes both ends, so a full block ends one second before the
+        /// next one begins and no entry is read twice. Example: MDPBlocksCount 10,
         /// capture period 60 and a range of 1300 seconds give blocks of 600 seconds, so 1300/600 =
         /// 2 with a remainder, which makes 3 blocks.
         /// </summary>
@@ -579,10 +580,10 @@ namespace gridmodule_configtool.GUI
                 {
                     // The last block is clipped to endTime, so the request never reaches past the
                     // requested range.
-                    if ((endTime - j) < Settings.Instance.MDPBlocksCount * captPeriod)
+                    if ((endTime - j) <= Settings.Instance.MDPBlocksCount * captPeriod)
                         input = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, j, endTime);
                     else
-                        input = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, j, j + ((Settings.Instance.MDPBlocksCount) * captPeriod));
+                        input = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, j, j + ((Settings.Instance.MDPBlocksCount) * captPeriod) - 1);
 
                     List<_SML_Message> returnMessage = SML_Communication.Communication.SendReceiveSMLMessage(input);
 

@@ -227,8 +227,8 @@ namespace gridmodule_configtool.GUI
         /// </summary>
         private void backgroundWorkerPSWrite_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            //Close and dispose progress dialog
-            progressDialog.Dispose();
+            //Close progress dialog (disposing it here would end the message box's modal loop)
+            progressDialog.Close();
 
             //Write successful
             if ((string)e.Result == Properties.Resources.msg_WriteSuccess_ps)

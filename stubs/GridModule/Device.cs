@@ -320,9 +320,18 @@ namespace GridModule
                 message.MessageBody.Add(answer);
                 answers.Add(message);
                 AttentionResponse attention = answer as AttentionResponse;
-                Console.WriteLine(indent + body.GetType().Name + (path.Count > 0 ? " " + string.Join("/", path.Select(Key)) : "") + " -> " + answer.GetType().Name + (attention != null ? " " + Key(attention.AttentionNo.Value) : ""));
+                string sent = body is SetProcParameterRequest ? Shown(FromSml(bodies[i].Element("ParameterTree"))) : "";
+                Console.WriteLine(indent + body.GetType().Name + (path.Count > 0 ? " " + string.Join("/", path.Select(Key)) : "") + (sent != "" ? " = " + sent : "") + " -> " + answer.GetType().Name + (attention != null ? " " + Key(attention.AttentionNo.Value) : ""));
             }
             return answers;
+        }
+
+        /// <summary>The value(s) a set request carries, for the printout: "60", or
+        /// "{child=value ...}" for a tree; long values (frames) cut at 40 characters.</summary>
+        string Shown(Node t)
+        {
+            string own = t.Kind == null || t.Text == null ? "" : t.Text.Length > 40 ? t.Text.Substring(0, 40) + "..." : t.Text;
+            return t.Children.Count == 0 ? own : own + "{" + string.Join(" ", t.Children.Select(c => Key(c.Name) + "=" + Shown(c))) + "}";
         }
 
         SML_Body Answer(SML_Body body, XElement x, List<string> path, string indent)
@@ -366,7 +375,8 @@ namespace GridModule
         /// the tree carries no value. Returns the attention number of the answer.</summary>
         string Set(List<string> path, Node t, string indent)
         {
-            string obj = path.Count > 0 ? path[0] : null;
+            // A firmware file's sets carry no tree path: the tree's name is the object.
+            string obj = path.Count > 0 ? path[0] : t.Name;
             bool exec = t.Kind == null && t.Children.Count == 0;
             if (obj == Resources.ps_Download_OBIS && path.Count == 2)
                 return Download(path[1], t.Text, indent);
