@@ -636,7 +636,9 @@ namespace gridmodule_configtool.GUI
         /// </summary>
         private void backgroundWorkerMDP_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            progressDialog.Dispose();
+            // Closed, not disposed: disposing it inside its own ShowDialog leaves the main window
+            // disabled (Mono).
+            progressDialog.Close();
             if ((String)e.Result == Properties.Resources.msg_NoProfileEntry)
             {
                 MessageBox.Show(Properties.Resources.msg_NoProfileEntry, Properties.Resources.msg_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
