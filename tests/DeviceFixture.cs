@@ -1,7 +1,9 @@
 // Starts the grid module stand-in (stubs/GridModule) in-process on 127.0.0.1:7259 once for the
 // tests of the "Device" collection and points the program's settings at it.
 using System;
+using System.Linq;
 using gridmodule_configtool.Properties;
+using gridmodule_configtool.SML_Communication;
 using Settings = gridmodule_configtool.Utilities.Settings;
 using Xunit;
 
@@ -37,6 +39,14 @@ namespace gridmodule_configtool.Tests
             s.ServerID_Entry = "0x0A0153494D0000000001";
             s.PW_Access = "";
             s.PW_Entry = "";
+        }
+
+        /// <summary>The stand-in's stored tree at this path, read through the program's own
+        /// request path.</summary>
+        public static _SML_Tree Stored(params string[] path)
+        {
+            return Communication.SendReceiveSMLMessage(_SML_Message.Build_GetProcParameterRequest(path.ToList()))
+                .Select(m => m.MessageBody[0]).OfType<GetProcParameterResponse>().First().ParameterTree;
         }
 
         public void Dispose()

@@ -28,7 +28,7 @@ namespace gridmodule_configtool.Tests
 
         static _SML_ProcParValue Get(params string[] path)
         {
-            return Answer<GetProcParameterResponse>(_SML_Message.Build_GetProcParameterRequest(path.ToList())).ParameterTree.ParameterValue;
+            return DeviceFixture.Stored(path).ParameterValue;
         }
 
         [Fact]

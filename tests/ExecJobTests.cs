@@ -27,7 +27,7 @@ namespace gridmodule_configtool.Tests
         /// <summary>The stand-in's value of an object (child i of it when given).</summary>
         static ulong Get(string obis, int child = -1)
         {
-            _SML_Tree t = ((GetProcParameterResponse)Answer(_SML_Message.Build_GetProcParameterRequest(obis))).ParameterTree;
+            _SML_Tree t = DeviceFixture.Stored(obis);
             return (child < 0 ? t : t.ChildList[child]).ParameterValue.SMLValue.UnsignedValue.Value;
         }
 

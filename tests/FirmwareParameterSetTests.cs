@@ -73,12 +73,6 @@ namespace gridmodule_configtool.Tests
             ((TextBox)Gui.Field(uc, "textBox_Delay")).Text = delay ?? "";
         }
 
-        static _SML_Tree Get(string obis)
-        {
-            return Communication.SendReceiveSMLMessage(_SML_Message.Build_GetProcParameterRequest(obis))
-                .Select(m => m.MessageBody[0]).OfType<GetProcParameterResponse>().First().ParameterTree;
-        }
-
         static ulong Unsigned(_SML_Tree t)
         {
             return t.ParameterValue.SMLValue.UnsignedValue.Value;
@@ -116,7 +110,7 @@ namespace gridmodule_configtool.Tests
             Communication.SendReceiveSMLMessage(_SML_Message.Build_SetProcParameterRequest(Resources.node_r_p_MDPCapturePeriod_OBIS, 60UL));
             Gui.Run(dlg => Menu(dlg, "ParameterSet_Download"), f => Choose(f, file));
             Assert.Equal(Resources.msg_WriteSuccess_ps, Gui.Seen.Last());
-            Assert.Equal(900UL, Unsigned(Get(Resources.node_r_p_MDPCapturePeriod_OBIS)));
+            Assert.Equal(900UL, Unsigned(DeviceFixture.Stored(Resources.node_r_p_MDPCapturePeriod_OBIS)));
         }
 
         [Fact]
@@ -139,7 +133,7 @@ namespace gridmodule_configtool.Tests
                 else if (Gui.Text(f) == warning) Activation(edit, "30");
             });
             Assert.Equal(new[] { warning, string.Format(Resources.msg_Activation_ps_Success_Delay, 30) }, Gui.Seen.Skip(1));
-            Assert.Equal(30UL, Unsigned(Get(Resources.ps_Activation_OBIS).ChildList[0]));
+            Assert.Equal(30UL, Unsigned(DeviceFixture.Stored(Resources.ps_Activation_OBIS).ChildList[0]));
         }
 
         [Fact]
@@ -149,7 +143,7 @@ namespace gridmodule_configtool.Tests
             string part3 = string.Format(Resources.progress_fw_Write_Parts, 3, 5);
             Gui.Run(dlg => { CancelAt(dlg, t => t == part3); Menu(dlg, "FWUpdate_Download"); }, f => Choose(f, Firmware));
             Assert.Equal(Resources.msg_UserCancelled, Gui.Seen.Last());
-            Assert.Equal(2UL, Unsigned(Get(Resources.node_fw_Status_OBIS).ChildList[2]));
+            Assert.Equal(2UL, Unsigned(DeviceFixture.Stored(Resources.node_fw_Status_OBIS).ChildList[2]));
 
             // Two blocks a part: the part holding block 2 goes again with block 3 alone, then block 4.
             Settings.Instance.FWBlocksCount = 2;
@@ -160,7 +154,7 @@ namespace gridmodule_configtool.Tests
             finally { Console.SetOut(console); }
             Assert.Equal(Resources.msg_WriteSuccess_fw, Gui.Seen.Last());
             Assert.Equal(2, Regex.Matches(printed.ToString(), "SetProcParameterRequest").Count);
-            _SML_Tree status = Get(Resources.node_fw_Status_OBIS);
+            _SML_Tree status = DeviceFixture.Stored(Resources.node_fw_Status_OBIS);
             Assert.Equal(new ulong[] { 4, 4 }, new[] { Unsigned(status.ChildList[1]), Unsigned(status.ChildList[2]) });
         }
 
@@ -174,11 +168,11 @@ namespace gridmodule_configtool.Tests
                 else Activation(f, null);
             });
             Assert.Equal(Resources.msg_Activation_fw_Success, Gui.Seen.Last());
-            Assert.Equal(1UL, Unsigned(Get(Resources.fw_Activation_OBIS).ChildList[0]));
+            Assert.Equal(1UL, Unsigned(DeviceFixture.Stored(Resources.fw_Activation_OBIS).ChildList[0]));
 
             Gui.Run(dlg => Menu(dlg, "FWUpdate_Activation"), f => { if (f.Text.EndsWith("2")) Activation(f, "20"); });
             Assert.Equal(string.Format(Resources.msg_Activation_fw_Success_Delay, 20), Gui.Seen.Last());
-            _SML_Tree delayed = Get(Resources.fw_Activation_Delayed_OBIS);
+            _SML_Tree delayed = DeviceFixture.Stored(Resources.fw_Activation_Delayed_OBIS);
             Assert.Equal(new ulong[] { 0, 20 }, delayed.ChildList.Select(Unsigned));
         }
 
@@ -205,7 +199,7 @@ namespace gridmodule_configtool.Tests
             Queue<string> files = new Queue<string>(new[] { other, Firmware });
             Gui.Run(dlg => { Menu(dlg, "FWUpdate_Download"); Menu(dlg, "ParameterSet_Download"); }, f => Choose(f, files.Count > 0 && f.GetType().Name == "DialogForm" ? files.Dequeue() : null));
             Assert.Equal(new[] { Resources.msg_IncompatibleFile_fw, Resources.msg_IncompatibleFile_ParameterSet }, new[] { Gui.Seen[1], Gui.Seen[3] });
-            Assert.Equal(0UL, Unsigned(Get(Resources.node_fw_Status_OBIS).ChildList[1]));
+            Assert.Equal(0UL, Unsigned(DeviceFixture.Stored(Resources.node_fw_Status_OBIS).ChildList[1]));
 
             string first = string.Format(Resources.progress_ps_Read, 1, 35);
             string file = ReadParameterSet(dlg => CancelAt(dlg, t => t != first));

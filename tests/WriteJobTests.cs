@@ -21,19 +21,13 @@ namespace gridmodule_configtool.Tests
             fixture.Reset();
         }
 
-        /// <summary>The device's object as the program reads it.</summary>
-        static _SML_Tree Get(string obis)
-        {
-            return Communication.SendReceiveSMLMessage(_SML_Message.Build_GetProcParameterRequest(obis)).Select(m => m.MessageBody[0]).OfType<GetProcParameterResponse>().First().ParameterTree;
-        }
-
-        static ulong Unsigned(string obis) { return Get(obis).ParameterValue.SMLValue.UnsignedValue.Value; }
+        static ulong Unsigned(string obis) { return DeviceFixture.Stored(obis).ParameterValue.SMLValue.UnsignedValue.Value; }
 
         /// <summary>Children of a power-quality object: the first ones period entries ("value unit
         /// scaler"), the rest plain unsigned times.</summary>
         static string[] Children(string obis, int periods, bool signed)
         {
-            return Get(obis).ChildList.Select((c, i) =>
+            return DeviceFixture.Stored(obis).ChildList.Select((c, i) =>
             {
                 _SML_ProcParValue v = c.ParameterValue;
                 if (i >= periods) return v.SMLValue.UnsignedValue.Value.ToString();
@@ -165,7 +159,7 @@ namespace gridmodule_configtool.Tests
                 Assert.Equal(new object[] { false, false, true, true, false }, combinations.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[7].Value));
             });
             Assert.Equal(0x83UL, Unsigned(Resources.node_r_fim_bin_DefaultStatusOutput_OBIS));
-            Assert.Equal("0x0401808020", Get(Resources.node_r_fim_bin_SoftstartOutputCombinations_OBIS).ParameterValue.SMLValue.OctetStringValue.Value);
+            Assert.Equal("0x0401808020", DeviceFixture.Stored(Resources.node_r_fim_bin_SoftstartOutputCombinations_OBIS).ParameterValue.SMLValue.OctetStringValue.Value);
         }
 
         [Fact]
