@@ -24,12 +24,15 @@ namespace gridmodule_configtool.Tests
             Reset();
         }
 
-        /// <summary>The stand-in back to its initial data, without password, and the settings
-        /// back to it.</summary>
+        /// <summary>The stand-in back to its initial data and answers, without password, and the
+        /// settings back to it.</summary>
         public void Reset()
         {
             Device.Reset();
             Device.Password = null;
+            Device.LastSegment = 0;
+            Device.HeadersWhenEmpty = false;
+            Device.Lacking = null;
             Settings s = Settings.Instance;
             s.ComChannel = Resources.settings_Ethernet;
             s.IP_Destination = "127.0.0.1";

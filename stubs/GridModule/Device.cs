@@ -42,6 +42,15 @@ namespace GridModule
 
         /// <summary>When set, every request must carry it as PassWord "\password".</summary>
         public string Password;
+        /// <summary>When set, an answer's last LastSegment bytes follow in a second write a moment
+        /// later, as from a device that sends its frame in parts.</summary>
+        public int LastSegment;
+        /// <summary>When set, a profile without entries is answered with its headers and no period
+        /// entry instead of the no-entry attention.</summary>
+        public bool HeadersWhenEmpty;
+        /// <summary>When set, the device lacks this object: a set of it is refused with
+        /// value-out-of-range.</summary>
+        public string Lacking;
         List<Node> tree;
         Dictionary<string, Profile> profiles;
         DateTime started;
@@ -265,7 +274,7 @@ namespace GridModule
         }
 
         /// <summary>Reads until the end escape (1B1B1B1B 1A + 3 bytes) and answers the whole frame
-        /// with one frame in a single write, as the program's reader needs it.</summary>
+        /// with one frame, in one write unless LastSegment is set.</summary>
         void Talk(NetworkStream stream)
         {
             List<byte> frame = new List<byte>();
@@ -281,7 +290,12 @@ namespace GridModule
                     if (c >= 16 && frame[c - 4] == 0x1A && frame.Skip(c - 8).Take(4).All(b => b == 0x1B) && frame[c - 9] != 0x1B)
                     {
                         byte[] answer = Process(frame);
-                        stream.Write(answer, 0, answer.Length);
+                        stream.Write(answer, 0, answer.Length - LastSegment);
+                        if (LastSegment > 0)
+                        {
+                            Thread.Sleep(300);
+                            stream.Write(answer, answer.Length - LastSegment, LastSegment);
+                        }
                         frame.Clear();
                     }
                 }
@@ -378,6 +392,8 @@ namespace GridModule
             // A firmware file's sets carry no tree path: the tree's name is the object.
             string obj = path.Count > 0 ? path[0] : t.Name;
             bool exec = t.Kind == null && t.Children.Count == 0;
+            if (obj == Lacking)
+                return Resources.attentionRes_ValueOutOfRange_OBIS;
             if (obj == Resources.ps_Download_OBIS && path.Count == 2)
                 return Download(path[1], t.Text, indent);
             if (obj == Resources.node_fw_Status_OBIS)
@@ -477,13 +493,13 @@ namespace GridModule
         {
             Profile p;
             if (path.Count == 0 || !profiles.TryGetValue(path[0], out p)) return Attention(server, Resources.attentionRes_ValueOutOfRange_OBIS);
-            if (p.Entries.Count == 0) return Attention(server, Resources.attentionRes_NoProfileEntry_OBIS);
+            if (p.Entries.Count == 0 && !HeadersWhenEmpty) return Attention(server, Resources.attentionRes_NoProfileEntry_OBIS);
             long begin = request.BeginTime.SecIndex.Value, end = request.EndTime.SecIndex.Value;
             List<_SML_ProfObjPeriodEntry> found =
                 begin == 0 && end == 0 ? p.Entries.Take(1).ToList() :
                 begin == 0xFFFFFFFF && end == 0xFFFFFFFF ? p.Entries.Skip(p.Entries.Count - 1).ToList() :
                 p.Entries.Where(e => e.ValTime.SecIndex.Value >= begin && e.ValTime.SecIndex.Value <= end).ToList();
-            if (found.Count == 0) return Attention(server, Resources.attentionRes_NoProfileEntriesInRange_OBIS);
+            if (found.Count == 0 && p.Entries.Count > 0) return Attention(server, Resources.attentionRes_NoProfileEntriesInRange_OBIS);
             GetProfilePackResponse response = new GetProfilePackResponse { ServerId = server, ParameterTreePath = TreePath(path), HeaderList = p.Headers, PeriodList = found };
             response.ActTime.SecIndex.Value = Now();
             return response;
