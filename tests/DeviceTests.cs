@@ -40,6 +40,19 @@ namespace gridmodule_configtool.Tests
         }
 
         [Fact]
+        public void AnswerSentInTwoPartsIsReadWhole()
+        {
+            // The second part: the pad byte and CRC alone, the end sequence from its last 0x1B
+            // on, and the whole end sequence.
+            foreach (int last in new[] { 3, 5, 8 })
+            {
+                fixture.Device.LastSegment = last;
+                _SML_Tree id = Answer<GetProcParameterResponse>(_SML_Message.Build_GetProcParameterRequest(Resources.node_r_DeviceId_OBIS)).ParameterTree;
+                Assert.Equal(Resources.ModuleType_GridModule_OBIS, id.ChildList[0].ParameterValue.SMLValue.OctetStringValue.Value);
+            }
+        }
+
+        [Fact]
         public void SetThenGetReturnsTheNewValue()
         {
             AttentionResponse ok = Answer<AttentionResponse>(_SML_Message.Build_SetProcParameterRequest(Resources.node_r_fim_DebounceTimeInputSignal_OBIS, 42UL));

@@ -69,13 +69,15 @@ namespace gridmodule_configtool.SML_Communication
 
             foreach (byte[] resultBytes in recievedBytesList)
             {
-                // Chunks shorter than four bytes are dropped without being added to any message.
-                if (resultBytes.Length >= 4)
+                // Empty chunks (nothing was available yet) are dropped without being added to any
+                // message.
+                if (resultBytes.Length > 0)
                 {
-                    // A chunk that starts with four 0x1B bytes opens a new message. Any other
-                    // chunk continues the previous one, so the first chunk must start with this
-                    // sequence or the index below is -1 and throws.
-                    if (resultBytes[0] == (byte)0x1B && resultBytes[1] == (byte)0x1B && resultBytes[2] == (byte)0x1B && resultBytes[3] == (byte)0x1B)
+                    // A chunk that starts with the start sequence (four 0x1B bytes, then 0x01)
+                    // opens a new message. Any other chunk, a short one or the end sequence alone
+                    // among them, continues the previous one, so the first chunk must start with
+                    // this sequence or the index below is -1 and throws.
+                    if (resultBytes.Length > 4 && resultBytes[0] == (byte)0x1B && resultBytes[1] == (byte)0x1B && resultBytes[2] == (byte)0x1B && resultBytes[3] == (byte)0x1B && resultBytes[4] == (byte)0x01)
                     {
                       // Received bytes go back to hex text, the form PDUToXML expects.
                       recievedMessagePDUs.Add(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
@@ -128,9 +130,9 @@ namespace gridmodule_configtool.SML_Communication
 
             foreach (byte[] resultBytes in recievedBytesList)
             {
-                // There is no length check here, unlike the normal path: a chunk under four bytes
-                // throws IndexOutOfRangeException.
-                if (resultBytes[0] == (byte)0x1B && resultBytes[1] == (byte)0x1B && resultBytes[2] == (byte)0x1B && resultBytes[3] == (byte)0x1B)
+                // As in the normal path, only the start sequence opens a new message; a chunk under
+                // five bytes continues the previous one.
+                if (resultBytes.Length > 4 && resultBytes[0] == (byte)0x1B && resultBytes[1] == (byte)0x1B && resultBytes[2] == (byte)0x1B && resultBytes[3] == (byte)0x1B && resultBytes[4] == (byte)0x01)
                 {
                     recievedMessagePDUs.Add(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
                 }
@@ -155,8 +157,7 @@ namespace gridmodule_configtool.SML_Communication
             /// <summary>
             /// Opens the port, writes the bytes, and reads one byte at a time until the end
             /// sequence appears. Throws TimeoutException after numberOfReadTimeouts read timeouts
-            /// in a row. The port is not closed when an exception other than a read timeout
-            /// escapes.
+            /// in a row. The port is closed on every way out, an exception included.
             /// </summary>
             public static byte[] SendReceiveViaCOM(byte[] sendBytes, String comPort, int timeout, int numberOfReadTimeouts)
             {
@@ -184,94 +185,101 @@ namespace gridmodule_configtool.SML_Communication
                 }
 
                 serialPort.Open();
+                try
+                {
                              
-                StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_com_Opened, gridmodule_configtool.Utilities.Settings.Instance.ComPort));
-                sw.Flush(); sw.Close();
+                    StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                    sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_com_Opened, gridmodule_configtool.Utilities.Settings.Instance.ComPort));
+                    sw.Flush(); sw.Close();
 
-                serialPort.Write(sendBytes, 0, sendBytes.Length);
+                    serialPort.Write(sendBytes, 0, sendBytes.Length);
 
-                sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
-                sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
-                sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-                sw.Flush(); sw.Close();
+                    sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                    sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
+                    sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
+                    sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                    sw.Flush(); sw.Close();
 
-                List<Byte> resultBytes = new List<Byte>();
-                byte[] singleByte = new byte[1];
+                    List<Byte> resultBytes = new List<Byte>();
+                    byte[] singleByte = new byte[1];
 
-                // Waits before the first read so the device can start answering: the given time,
-                // or 5000 ms for -1.
-                if (timeout != -1)
-                {
-                    Thread.Sleep(timeout);
-                }
-                else
-                {
-                    Thread.Sleep(5000);
-                }
-
-                int i = 0;
-                while (i < numberOfReadTimeouts)
-                {
-                    try
+                    // Waits before the first read so the device can start answering: the given time,
+                    // or 5000 ms for -1.
+                    if (timeout != -1)
                     {
-                        while(true)
+                        Thread.Sleep(timeout);
+                    }
+                    else
+                    {
+                        Thread.Sleep(5000);
+                    }
+
+                    int i = 0;
+                    while (i < numberOfReadTimeouts)
+                    {
+                        try
                         {
-                            serialPort.Read(singleByte, 0, 1);
-
-                            resultBytes.Add(singleByte[0]);
-
-                            #region check for raw ending
-                            // The end check needs at least 21 bytes so that index - 5 stays in
-                            // range.
-                            if (resultBytes.Count > 20)
+                            while(true)
                             {
-                                int index = resultBytes.Count - 4;
+                                serialPort.Read(singleByte, 0, 1);
 
-                                // Looks for 1B 1B 1B 1B 1A followed by three trailing bytes. A
-                                // 0x1B right before the sequence means it is escaped data inside
-                                // the message, not the end. Example: with 30 bytes, index = 26
-                                // checks bytes 21 to 26, and the match must be at bytes 22 to 26.
-                                if (resultBytes[index] == 0x1A && resultBytes[index - 1] == 0x1B && resultBytes[index - 2] == 0x1B && resultBytes[index - 3] == 0x1B && resultBytes[index - 4] == 0x1B && resultBytes[index - 5] != 0x1B)
+                                resultBytes.Add(singleByte[0]);
+
+                                #region check for raw ending
+                                // The end check needs at least 21 bytes so that index - 5 stays in
+                                // range.
+                                if (resultBytes.Count > 20)
                                 {
-                                    serialPort.Close();
+                                    int index = resultBytes.Count - 4;
 
-                                    sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                                    sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, resultBytes.Count));
-                                    sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes).ToArray()));
-                                    sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-                                    sw.Flush(); sw.Close();
+                                    // Looks for 1B 1B 1B 1B 1A followed by three trailing bytes. A
+                                    // 0x1B right before the sequence means it is escaped data inside
+                                    // the message, not the end. Example: with 30 bytes, index = 26
+                                    // checks bytes 21 to 26, and the match must be at bytes 22 to 26.
+                                    if (resultBytes[index] == 0x1A && resultBytes[index - 1] == 0x1B && resultBytes[index - 2] == 0x1B && resultBytes[index - 3] == 0x1B && resultBytes[index - 4] == 0x1B && resultBytes[index - 5] != 0x1B)
+                                    {
+                                        serialPort.Close();
 
-                                    return resultBytes.ToArray();
+                                        sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                                        sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, resultBytes.Count));
+                                        sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes).ToArray()));
+                                        sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                                        sw.Flush(); sw.Close();
+
+                                        return resultBytes.ToArray();
+                                    }
+                                }
+                                #endregion
+
+                                // Any received byte resets the count, so only consecutive timeouts
+                                // count toward the limit.
+                                i = 0;
+                            }
+                        }
+                        catch (TimeoutException)
+                        {
+                            i++;
+                            if (i < numberOfReadTimeouts)
+                            {
+                                // Pause before retrying, with the same length as the initial wait.
+                                if (timeout == -1)
+                                {
+                                    Thread.Sleep(5000);
+                                }
+                                else
+                                {
+                                    Thread.Sleep(timeout);
                                 }
                             }
-                            #endregion
-
-                            // Any received byte resets the count, so only consecutive timeouts
-                            // count toward the limit.
-                            i = 0;
                         }
                     }
-                    catch (TimeoutException)
-                    {
-                        i++;
-                        if (i < numberOfReadTimeouts)
-                        {
-                            // Pause before retrying, with the same length as the initial wait.
-                            if (timeout == -1)
-                            {
-                                Thread.Sleep(5000);
-                            }
-                            else
-                            {
-                                Thread.Sleep(timeout);
-                            }
-                        }
-                    }
+                    serialPort.Close();
+                    throw new TimeoutException();
                 }
-                serialPort.Close();
-                throw new TimeoutException();
+                finally
+                {
+                    serialPort.Close();
+                }
 
 
             }
@@ -289,7 +297,7 @@ namespace gridmodule_configtool.SML_Communication
  
                 // Falls back to the first adapter when no Ethernet adapter's last unicast address
                 // equals IP_Source. If several match, the last one wins. sourceEP is built but
-                // never bound.
+                // never bound; an adapter without unicast addresses gives IPAddress.Any.
                 NetworkInterface sourceNetIntf = NetworkInterface.GetAllNetworkInterfaces()[0];
                 foreach (NetworkInterface currentSourceNetIntf in NetworkInterface.GetAllNetworkInterfaces())
                 {
@@ -301,87 +309,96 @@ namespace gridmodule_configtool.SML_Communication
 
                 List<byte[]> resultBytesList = new List<byte[]>();
 
-                IPEndPoint sourceEP = new IPEndPoint(sourceNetIntf.GetIPProperties().UnicastAddresses.Last().Address, IP_REQUEST_PORT);
+                IPEndPoint sourceEP = new IPEndPoint(sourceNetIntf.GetIPProperties().UnicastAddresses.Select(a => a.Address).LastOrDefault() ?? IPAddress.Any, IP_REQUEST_PORT);
 
                 Socket sendingSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                sendingSocket.ReceiveBufferSize = 100000;
-                 
-                // ReceiveTimeout and the polling loop below both use ConnectionTimeout in ms.
-                sendingSocket.ReceiveTimeout = gridmodule_configtool.Utilities.Settings.Instance.ConnectionTimeout;
-                IPEndPoint destEP = new IPEndPoint(IPAddress.Parse(ipAddress), IP_REQUEST_PORT);
-                sendingSocket.Connect(destEP);
-
-                int recievedBytesAmount = 0;
-                StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                sw.Write(gridmodule_configtool.Properties.Resources.log_msg_eth_Opened);
-                sw.Flush(); sw.Close();
-
-                sendingSocket.Send(sendBytes);
-
-                sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
-                sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
-                sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-                sw.Flush(); sw.Close();
-
-                if (timeout != -1)
+                try
                 {
-                    Thread.Sleep(timeout);
-                }
+                    sendingSocket.ReceiveBufferSize = 100000;
+                 
+                    // ReceiveTimeout and the polling loop below both use ConnectionTimeout in ms.
+                    sendingSocket.ReceiveTimeout = gridmodule_configtool.Utilities.Settings.Instance.ConnectionTimeout;
+                    IPEndPoint destEP = new IPEndPoint(IPAddress.Parse(ipAddress), IP_REQUEST_PORT);
+                    sendingSocket.Connect(destEP);
+
+                    int recievedBytesAmount = 0;
+                    StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                    sw.Write(gridmodule_configtool.Properties.Resources.log_msg_eth_Opened);
+                    sw.Flush(); sw.Close();
+
+                    sendingSocket.Send(sendBytes);
+
+                    sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                    sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
+                    sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
+                    sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                    sw.Flush(); sw.Close();
+
+                    if (timeout != -1)
+                    {
+                        Thread.Sleep(timeout);
+                    }
 
                       
-                do
-                {
+                    do
+                    {
         
-                    // The buffer is sized to the bytes available right now, which can be 0 on the
-                    // first pass; an empty chunk is then added to the list.
-                    byte[] recievedBytes = new byte[sendingSocket.Available];
-                    sendingSocket.Receive(recievedBytes);
-                    resultBytesList.Add(recievedBytes);
+                        // The buffer is sized to the bytes available right now, which can be 0 on the
+                        // first pass; an empty chunk is then added to the list.
+                        byte[] recievedBytes = new byte[sendingSocket.Available];
+                        sendingSocket.Receive(recievedBytes);
+                        resultBytesList.Add(recievedBytes);
 
-                    #region check for raw ending
-                    // At least 8 bytes so that index - 5 is not negative. Only the latest chunk is
-                    // checked, so an end sequence split across two chunks is not detected.
-                    if (resultBytesList[resultBytesList.Count - 1].Length >= 8)
-                    {
-                        int index = resultBytesList[resultBytesList.Count - 1].Length - 4;
-
-                        if (resultBytesList[resultBytesList.Count - 1][index] == 0x1A && resultBytesList[resultBytesList.Count - 1][index - 1] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 2] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 3] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 4] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 5] != 0x1B)
+                        #region check for raw ending
+                        // The end is looked for at the end of all chunks received so far, so an end
+                        // sequence split across two chunks is detected too. More than 8 bytes so that
+                        // index - 5 is not negative.
+                        byte[] received = resultBytesList.SelectMany(b => b).ToArray();
+                        if (received.Length > 8)
                         {
-                            sendingSocket.Close();
+                            int index = received.Length - 4;
 
-                            sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                            foreach (byte[] resultBytes in resultBytesList)
+                            if (received[index] == 0x1A && received[index - 1] == 0x1B && received[index - 2] == 0x1B && received[index - 3] == 0x1B && received[index - 4] == 0x1B && received[index - 5] != 0x1B)
                             {
-                                recievedBytesAmount += resultBytes.Count();
-                            }
-                            sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, recievedBytesAmount));
-                            foreach (byte[] resultBytes in resultBytesList)
-                            {
-                                sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
-                            }
-                            sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-                            sw.Flush(); sw.Close();
+                                sendingSocket.Close();
 
-                            return resultBytesList;
+                                sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                                foreach (byte[] resultBytes in resultBytesList)
+                                {
+                                    recievedBytesAmount += resultBytes.Count();
+                                }
+                                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, recievedBytesAmount));
+                                foreach (byte[] resultBytes in resultBytesList)
+                                {
+                                    sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
+                                }
+                                sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                                sw.Flush(); sw.Close();
+
+                                return resultBytesList;
+                            }
                         }
-                    }
-                    #endregion
+                        #endregion
 
-                    // Polls in 100 ms steps for up to ConnectionTimeout ms. Example: 1000 ms gives
-                    // 10 polls.
-                    for (int i = 0; i < gridmodule_configtool.Utilities.Settings.Instance.ConnectionTimeout / 100; i++)
-                    {
-                        if (sendingSocket.Available > 0)
+                        // Polls in 100 ms steps for up to ConnectionTimeout ms. Example: 1000 ms gives
+                        // 10 polls.
+                        for (int i = 0; i < gridmodule_configtool.Utilities.Settings.Instance.ConnectionTimeout / 100; i++)
                         {
-                            break;
+                            if (sendingSocket.Available > 0)
+                            {
+                                break;
+                            }
+                            Thread.Sleep(100);  
                         }
-                        Thread.Sleep(100);  
-                    }
-                } while (sendingSocket.Available != 0);
+                    } while (sendingSocket.Available != 0);
                         
-                sendingSocket.Close();
-                throw new TimeoutException();
+                    sendingSocket.Close();
+                    throw new TimeoutException();
+                }
+                finally
+                {
+                    sendingSocket.Close();
+                }
                 #endregion
         }
 
@@ -404,93 +421,101 @@ namespace gridmodule_configtool.SML_Communication
 
             List<byte[]> resultBytesList = new List<byte[]>();
 
-            IPEndPoint sourceEP = new IPEndPoint(sourceNetIntf.GetIPProperties().UnicastAddresses.Last().Address, IP_REQUEST_PORT);
+            IPEndPoint sourceEP = new IPEndPoint(sourceNetIntf.GetIPProperties().UnicastAddresses.Select(a => a.Address).LastOrDefault() ?? IPAddress.Any, IP_REQUEST_PORT);
 
             Socket sendingSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            IPEndPoint destEP = new IPEndPoint(IPAddress.Parse(ipAddress), IP_REQUEST_PORT);
-            sendingSocket.Connect(destEP);
-
-            int recievedBytesAmount = 0;
-            StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-            sw.Write(gridmodule_configtool.Properties.Resources.log_msg_eth_Opened);
-            sw.Flush(); sw.Close();
-
-            sendingSocket.Send(sendBytes);
-
-            sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-            sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
-            sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
-            sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-            sw.Flush(); sw.Close();
-
-            Thread.Sleep(1000);
-            int cycle = 0;
-
-            do
+            try
             {
-                if (sendingSocket.Available > 0)
-	            {
-                    byte[] recievedBytes = new byte[sendingSocket.Available];
-                    sendingSocket.Receive(recievedBytes);
-                    resultBytesList.Add(recievedBytes);
-                    // Setting 59 makes the end check run at once. Without new data, cycle counts
-                    // up once per second, so the check comes about 60 s later.
-                    cycle = 59;
-                }
-                cycle++;
-                if (cycle == 60)
+                IPEndPoint destEP = new IPEndPoint(IPAddress.Parse(ipAddress), IP_REQUEST_PORT);
+                sendingSocket.Connect(destEP);
+
+                int recievedBytesAmount = 0;
+                StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                sw.Write(gridmodule_configtool.Properties.Resources.log_msg_eth_Opened);
+                sw.Flush(); sw.Close();
+
+                sendingSocket.Send(sendBytes);
+
+                sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
+                sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
+                sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                sw.Flush(); sw.Close();
+
+                Thread.Sleep(1000);
+                int cycle = 0;
+
+                do
                 {
+                    if (sendingSocket.Available > 0)
+    	            {
+                        byte[] recievedBytes = new byte[sendingSocket.Available];
+                        sendingSocket.Receive(recievedBytes);
+                        resultBytesList.Add(recievedBytes);
+                        // Setting 59 makes the end check run at once. Without new data, cycle counts
+                        // up once per second, so the check comes about 60 s later.
+                        cycle = 59;
+                    }
+                    cycle++;
+                    if (cycle == 60)
+                    {
       
 
-                    #region check for raw ending
-                    // If no data arrived at all before the check, resultBytesList is empty and
-                    // this index throws.
-                    if (resultBytesList[resultBytesList.Count - 1].Length >= 8)
-                    {
-                        int index = resultBytesList[resultBytesList.Count - 1].Length - 4;
+                        #region check for raw ending
+                        // As in SendReceiveViaEthernetTCP, the end is looked for over all chunks; with
+                        // no data at all the check fails and the polling below ends in a timeout.
+                        byte[] received = resultBytesList.SelectMany(b => b).ToArray();
+                        if (received.Length > 8)
+                        {
+                            int index = received.Length - 4;
 
-                        if (resultBytesList[resultBytesList.Count - 1][index] == 0x1A && resultBytesList[resultBytesList.Count - 1][index - 1] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 2] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 3] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 4] == 0x1B && resultBytesList[resultBytesList.Count - 1][index - 5] != 0x1B)
+                            if (received[index] == 0x1A && received[index - 1] == 0x1B && received[index - 2] == 0x1B && received[index - 3] == 0x1B && received[index - 4] == 0x1B && received[index - 5] != 0x1B)
+                            {
+                                sendingSocket.Close();
+
+                                sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                                foreach (byte[] resultBytes in resultBytesList)
+                                {
+                                    recievedBytesAmount += resultBytes.Count();
+                                }
+                                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, recievedBytesAmount));
+                                foreach (byte[] resultBytes in resultBytesList)
+                                {
+                                    sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
+                                }
+                                sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                                sw.Flush(); sw.Close();
+
+                                return resultBytesList;
+                            }
+                        }
+                        #endregion
+  
+                        // Same 100 ms polling window; new data resets cycle to 59 so reading
+                        // continues.
+                        for (int i = 0; i < gridmodule_configtool.Utilities.Settings.Instance.ConnectionTimeout / 100; i++)
+                        {
+                            if (sendingSocket.Available > 0)
+                            {
+                                cycle = 59;
+                                break;
+                            }
+                            Thread.Sleep(100);
+                        }
+                        if (sendingSocket.Available == 0)
                         {
                             sendingSocket.Close();
-
-                            sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                            foreach (byte[] resultBytes in resultBytesList)
-                            {
-                                recievedBytesAmount += resultBytes.Count();
-                            }
-                            sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, recievedBytesAmount));
-                            foreach (byte[] resultBytes in resultBytesList)
-                            {
-                                sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
-                            }
-                            sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-                            sw.Flush(); sw.Close();
-
-                            return resultBytesList;
+                            throw new TimeoutException();
                         }
+                        continue;
                     }
-                    #endregion
-  
-                    // Same 100 ms polling window; new data resets cycle to 59 so reading
-                    // continues.
-                    for (int i = 0; i < gridmodule_configtool.Utilities.Settings.Instance.ConnectionTimeout / 100; i++)
-                    {
-                        if (sendingSocket.Available > 0)
-                        {
-                            cycle = 59;
-                            break;
-                        }
-                        Thread.Sleep(100);
-                    }
-                    if (sendingSocket.Available == 0)
-                    {
-                        sendingSocket.Close();
-                        throw new TimeoutException();
-                    }
-                    continue;
-                }
-                Thread.Sleep(1000);
-            } while (true);
+                    Thread.Sleep(1000);
+                } while (true);
+            }
+            finally
+            {
+                sendingSocket.Close();
+            }
             #endregion
         }
 
@@ -506,73 +531,80 @@ namespace gridmodule_configtool.SML_Communication
                 // Binding to 7259 receives replies on the same port; this fails if another socket
                 // already holds the port.
                 UdpClient clientSender = new UdpClient(IP_REQUEST_PORT);
-                clientSender.EnableBroadcast = true;
-
-                NetworkInterface sourceNetIntf = NetworkInterface.GetAllNetworkInterfaces()[0];
-                foreach (NetworkInterface currentsourceNetIntf in NetworkInterface.GetAllNetworkInterfaces())
+                try
                 {
-                    if (currentsourceNetIntf.GetIPProperties().UnicastAddresses.Count > 0 && currentsourceNetIntf.NetworkInterfaceType == NetworkInterfaceType.Ethernet && currentsourceNetIntf.GetIPProperties().UnicastAddresses.Last().Address.ToString() == ipAddress)
-                    {
-                        sourceNetIntf = currentsourceNetIntf;
-                    }
-                }
+                    clientSender.EnableBroadcast = true;
 
-                IPAddress ipAddressB = GetBroadcastAddressOfIP(sourceNetIntf.GetIPProperties().UnicastAddresses.Last());
+                    NetworkInterface sourceNetIntf = NetworkInterface.GetAllNetworkInterfaces()[0];
+                    foreach (NetworkInterface currentsourceNetIntf in NetworkInterface.GetAllNetworkInterfaces())
+                    {
+                        if (currentsourceNetIntf.GetIPProperties().UnicastAddresses.Count > 0 && currentsourceNetIntf.NetworkInterfaceType == NetworkInterfaceType.Ethernet && currentsourceNetIntf.GetIPProperties().UnicastAddresses.Last().Address.ToString() == ipAddress)
+                        {
+                            sourceNetIntf = currentsourceNetIntf;
+                        }
+                    }
+
+                    IPAddress ipAddressB = GetBroadcastAddressOfIP(sourceNetIntf.GetIPProperties().UnicastAddresses.Last());
  
-                IPEndPoint endPointBroadcast = new IPEndPoint(ipAddressB, IP_REQUEST_PORT);
+                    IPEndPoint endPointBroadcast = new IPEndPoint(ipAddressB, IP_REQUEST_PORT);
             
-                StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                sw.Write(gridmodule_configtool.Properties.Resources.log_msg_eth_Opened);
-                sw.Flush(); sw.Close();
+                    StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                    sw.Write(gridmodule_configtool.Properties.Resources.log_msg_eth_Opened);
+                    sw.Flush(); sw.Close();
 
-                clientSender.Send(sendBytes, sendBytes.Length, endPointBroadcast);
+                    clientSender.Send(sendBytes, sendBytes.Length, endPointBroadcast);
 
-                sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
-                sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
-                sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-                sw.Flush(); sw.Close();
+                    sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                    sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Sent, sendBytes.Length));
+                    sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(sendBytes.ToList()).ToArray()));
+                    sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                    sw.Flush(); sw.Close();
             
-                List<byte[]> resultBytesList = new List<byte[]>();
+                    List<byte[]> resultBytesList = new List<byte[]>();
 
-                IPEndPoint RemoteIpEndPoint = new IPEndPoint(IPAddress.Any, IP_REQUEST_PORT);
-                if (timeout != -1)
-                {
-                    Thread.Sleep(timeout);
-                }
-
-                // Reads only datagrams present right now, without waiting for late replies; with
-                // timeout -1 there is no wait at all.
-                while (clientSender.Available > 0)
-                {
-                    #region client receive answer
-                    Byte[] receivedBytes = clientSender.Receive(ref RemoteIpEndPoint);
-                    resultBytesList.Add(receivedBytes);
-                    if (ipAdresses != null)
+                    IPEndPoint RemoteIpEndPoint = new IPEndPoint(IPAddress.Any, IP_REQUEST_PORT);
+                    if (timeout != -1)
                     {
-                        ipAdresses.Add(RemoteIpEndPoint.Address.ToString());
+                        Thread.Sleep(timeout);
                     }
 
-                    #endregion client receive answer
-                }
+                    // Reads only datagrams present right now, without waiting for late replies; with
+                    // timeout -1 there is no wait at all.
+                    while (clientSender.Available > 0)
+                    {
+                        #region client receive answer
+                        Byte[] receivedBytes = clientSender.Receive(ref RemoteIpEndPoint);
+                        resultBytesList.Add(receivedBytes);
+                        if (ipAdresses != null)
+                        {
+                            ipAdresses.Add(RemoteIpEndPoint.Address.ToString());
+                        }
+
+                        #endregion client receive answer
+                    }
 	
-                clientSender.Close();
+                    clientSender.Close();
 
-                sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
-                int recievedBytesAmount = 0;
-                foreach (byte[] resultBytes in resultBytesList)
-                {
-                    recievedBytesAmount += resultBytes.Count();
-                }
-                sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, recievedBytesAmount));
-                foreach (byte[] resultBytes in resultBytesList)
-                {
-                    sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
-                }
-                sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
-                sw.Flush(); sw.Close();
+                    sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
+                    int recievedBytesAmount = 0;
+                    foreach (byte[] resultBytes in resultBytesList)
+                    {
+                        recievedBytesAmount += resultBytes.Count();
+                    }
+                    sw.Write(String.Format(gridmodule_configtool.Properties.Resources.log_msg_Received, recievedBytesAmount));
+                    foreach (byte[] resultBytes in resultBytesList)
+                    {
+                        sw.Write(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
+                    }
+                    sw.Write(Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                    sw.Flush(); sw.Close();
 
-                return resultBytesList;
+                    return resultBytesList;
+                }
+                finally
+                {
+                    clientSender.Close();
+                }
 
                 #endregion client
 
