@@ -22,8 +22,11 @@ namespace gridmodule_configtool.Tests
         static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
         static readonly string Firmware = Path.Combine(Dir, "data", "firmware.xml");
 
+        readonly DeviceFixture fixture;
+
         public FirmwareParameterSetTests(DeviceFixture fixture)
         {
+            this.fixture = fixture;
             fixture.Reset();
             Settings.Instance.FWBlocksCount = 1;
         }
@@ -111,6 +114,11 @@ namespace gridmodule_configtool.Tests
             Gui.Run(dlg => Menu(dlg, "ParameterSet_Download"), f => Choose(f, file));
             Assert.Equal(Resources.msg_WriteSuccess_ps, Gui.Seen.Last());
             Assert.Equal(900UL, Unsigned(DeviceFixture.Stored(Resources.node_r_p_MDPCapturePeriod_OBIS)));
+
+            // A device without the capture period refuses it: the message names block 3, which holds it.
+            fixture.Device.Lacking = Resources.node_r_p_MDPCapturePeriod_OBIS;
+            Gui.Run(dlg => Menu(dlg, "ParameterSet_Download"), f => Choose(f, file));
+            Assert.StartsWith(Resources.msg_Error_ParameterSet_Parameters + Environment.NewLine + Resources.msg_ps_Block + "3, ", Gui.Seen.Last());
         }
 
         [Fact]

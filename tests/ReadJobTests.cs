@@ -237,6 +237,11 @@ namespace gridmodule_configtool.Tests
                 Assert.Equal(new[] { "99000", "45" }, Cells(Read(dlg, Resources.node_r_log_LogBridging), 0, 1, 3));
                 Assert.Equal(new[] { "1", "16", "24", "32", "40", "48" }, Set(Read(dlg, Resources.node_r_log_AlarmRegister)));
             });
+
+            // Logs whose headers come before any entry: empty tables, no message.
+            Send(_SML_Message.Build_ExecProcParameterRequest(Resources.node_x_log_DeleteLogs_OBIS));
+            fixture.Device.HeadersWhenEmpty = true;
+            Run(dlg => Assert.All(new[] { Resources.node_r_log_LogOverUndervoltage, Resources.node_r_log_LogFirmwareUpdate }, n => Assert.Empty(Col(Read(dlg, n), 0))));
         }
 
         [Fact]

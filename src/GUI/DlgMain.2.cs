@@ -120,9 +120,9 @@ namespace gridmodule_configtool.GUI
                     string _binaryPath = ofd.FileName;
                     try
                     {
-                        // The extension check is case-sensitive and uses the current culture, so a
-                        // file ending in an upper-case ".XML" would be rejected as incompatible.
-                        if (_binaryPath.EndsWith(FILETYPE_XML))
+                        // The extension check ignores case, as the dialog's filter does, so a file
+                        // ending in an upper-case ".XML" is taken too.
+                        if (_binaryPath.EndsWith(FILETYPE_XML, StringComparison.OrdinalIgnoreCase))
                         {
                             StreamReader sr = File.OpenText(_binaryPath);
                             string binaryStream = sr.ReadToEnd();
@@ -499,7 +499,7 @@ namespace gridmodule_configtool.GUI
                         List<string> SMLMessagesBytes = new List<string>() { "", "", "" };
                         int _index = 0;
 
-                        if (ofd.FileName.EndsWith(FILETYPE_XML))
+                        if (ofd.FileName.EndsWith(FILETYPE_XML, StringComparison.OrdinalIgnoreCase))
                         {
                             // Load XML content into memory
                             StreamReader sr = File.OpenText(ofd.FileName);

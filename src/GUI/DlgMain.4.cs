@@ -28,7 +28,9 @@ namespace gridmodule_configtool.GUI
                 if (e.Node.FirstNode == null)
                 {
                     // The right panel is emptied first so that each action shows only its own
-                    // result, or nothing if it fails before adding a control.
+                    // result, or nothing if it fails before adding a control. The controls taken
+                    // out are disposed, so their handles do not pile up.
+                    for (int i = splitContainerConfiguration.Panel2.Controls.Count - 1; i >= 0; i--) splitContainerConfiguration.Panel2.Controls[i].Dispose();
                     splitContainerConfiguration.Panel2.Controls.Clear();
                     #region Button x_fim_EEG_IncreaseAPL Click
                     if (e.Node.Name == Properties.Resources.node_x_fim_EEG_IncreaseAPL)
@@ -503,7 +505,7 @@ namespace gridmodule_configtool.GUI
                                 // ValueList[i] in every period.
                                 scalerList.Add(header.Scaler.Value);
                             }
-                            dgv.Rows.Add(rcvMsg.PeriodList.Count);
+                            if (rcvMsg.PeriodList.Count > 0) dgv.Rows.Add(rcvMsg.PeriodList.Count);
                             // Saved column widths are applied before the fill and again
                             // afterwards. The resize handler is attached in between, so the
                             // initial sizing is not written back to the settings.
@@ -590,7 +592,7 @@ namespace gridmodule_configtool.GUI
                             {
                                 scalerList.Add(header.Scaler.Value);
                             }
-                            dgv.Rows.Add(rcvMsg.PeriodList.Count);
+                            if (rcvMsg.PeriodList.Count > 0) dgv.Rows.Add(rcvMsg.PeriodList.Count);
                             ResizeTableWithSettings(dgv, Settings.Instance.TableWidths_LogPhaseFailure);
                             dgv.CellContentClick += new DataGridViewCellEventHandler(ShowStatusWord);
                             dgv.ColumnWidthChanged += new DataGridViewColumnEventHandler(ResizeColumnLogPhaseFailure);
@@ -663,7 +665,7 @@ namespace gridmodule_configtool.GUI
                             {
                                 scalerList.Add(header.Scaler.Value);
                             }
-                            dgv.Rows.Add(rcvMsg.PeriodList.Count);
+                            if (rcvMsg.PeriodList.Count > 0) dgv.Rows.Add(rcvMsg.PeriodList.Count);
                             ResizeTableWithSettings(dgv, Settings.Instance.TableWidths_LogPhaseAngleMonitor);
                             dgv.CellContentClick += new DataGridViewCellEventHandler(ShowStatusWord);
                             dgv.ColumnWidthChanged += new DataGridViewColumnEventHandler(ResizeColumnLogPhaseAngleMonitor);
@@ -736,7 +738,7 @@ namespace gridmodule_configtool.GUI
                             {
                                 scalerList.Add(header.Scaler.Value);
                             }
-                            dgv.Rows.Add(rcvMsg.PeriodList.Count);
+                            if (rcvMsg.PeriodList.Count > 0) dgv.Rows.Add(rcvMsg.PeriodList.Count);
                             ResizeTableWithSettings(dgv, Settings.Instance.TableWidths_LogOvercurrent);
                             dgv.CellContentClick += new DataGridViewCellEventHandler(ShowStatusWord);
                             dgv.ColumnWidthChanged += new DataGridViewColumnEventHandler(ResizeColumnLogOvercurrent);
@@ -829,7 +831,7 @@ namespace gridmodule_configtool.GUI
                             {
                                 scalerList.Add(header.Scaler.Value);
                             }
-                            dgv.Rows.Add(rcvMsg.PeriodList.Count);
+                            if (rcvMsg.PeriodList.Count > 0) dgv.Rows.Add(rcvMsg.PeriodList.Count);
                             ResizeTableWithSettings(dgv, Settings.Instance.TableWidths_LogIOStatusChange);
                             dgv.CellContentClick += new DataGridViewCellEventHandler(ShowStatusWord);
                             dgv.ColumnWidthChanged += new DataGridViewColumnEventHandler(ResizeColumnLogIOStatusChange);
@@ -926,7 +928,7 @@ namespace gridmodule_configtool.GUI
                             {
                                 scalerList.Add(header.Scaler.Value);
                             }
-                            dgv.Rows.Add(rcvMsg.PeriodList.Count);
+                            if (rcvMsg.PeriodList.Count > 0) dgv.Rows.Add(rcvMsg.PeriodList.Count);
                             ResizeTableWithSettings(dgv, Settings.Instance.TableWidths_LogPlugAndPlay);
                             dgv.CellContentClick += new DataGridViewCellEventHandler(ShowStatusWord);
                             dgv.ColumnWidthChanged += new DataGridViewColumnEventHandler(ResizeColumnLogPlugAndPlay);
@@ -987,7 +989,7 @@ namespace gridmodule_configtool.GUI
                             ((DataGridViewButtonColumn)dgv.Columns[2]).UseColumnTextForButtonValue = true;
                             dgv.Columns.Add(new DataGridViewTextBoxColumn());
                             dgv.Columns[3].Name = Properties.Resources.tbl_BridgingTime; dgv.Columns[3].Width = 200;
-                            dgv.Rows.Add(rcvMsg.PeriodList.Count);
+                            if (rcvMsg.PeriodList.Count > 0) dgv.Rows.Add(rcvMsg.PeriodList.Count);
                             ResizeTableWithSettings(dgv, Settings.Instance.TableWidths_LogBridging);
                             dgv.CellContentClick += new DataGridViewCellEventHandler(ShowStatusWord);
                             dgv.ColumnWidthChanged += new DataGridViewColumnEventHandler(ResizeColumnLogBridging);
@@ -1233,6 +1235,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button r_fim_StatusOutputs Click
@@ -1338,6 +1341,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button w_fim_OutputEncoding Click
@@ -1408,6 +1412,7 @@ namespace gridmodule_configtool.GUI
                                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button w_fim_Softstart Click
@@ -1612,6 +1617,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button w_fim_EEG_Softstart Click
@@ -1762,6 +1768,7 @@ namespace gridmodule_configtool.GUI
                                     }
                                 }
                             }
+                            dlg.Dispose();
                         }
                         else
                         {
@@ -2029,6 +2036,7 @@ namespace gridmodule_configtool.GUI
                                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                             }
+                            dlg.Dispose();
                         }
                         else
                         {
@@ -2124,6 +2132,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button w_fim_TimeoutBridgingMode Click
@@ -2212,6 +2221,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button w_pq_SettingsCurrentQuality Click
@@ -2425,6 +2435,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button w_pq_ThreshPhaseAngles Click
@@ -2620,6 +2631,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button w_pq_ThreshOvercurrents Click
@@ -2808,6 +2820,7 @@ namespace gridmodule_configtool.GUI
                                 }
                             }
                         }
+                        dlg.Dispose();
                     }
                     #endregion
                     #region Button x_fim_EEG_SetAPL Click
@@ -2874,6 +2887,7 @@ namespace gridmodule_configtool.GUI
                                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                             }
+                            dlg.Dispose();
                         }
                         else
                         {
@@ -2944,6 +2958,7 @@ namespace gridmodule_configtool.GUI
                                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                             }
+                            dlg.Dispose();
                         }
                         else
                         {
@@ -3038,6 +3053,7 @@ namespace gridmodule_configtool.GUI
                                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                             }
+                            dlg.Dispose();
                         }
                         else
                         {

@@ -198,7 +198,7 @@ namespace gridmodule_configtool.GUI
             // The indexes into Controls depend on the user control's child order. If the user
             // control's layout changes, these casts fail.
             GroupBox registerBox = (GroupBox)uc.Controls[0];
-            registerBox.Text = Resources.node_w_p_MDPCapturePeriod_Text;
+            registerBox.Text = Resources.node_r_p_MDPCapturePeriod_Text;
             TextBox registerBox_value = (TextBox)uc.Controls[0].Controls[0];
             registerBox_value.ReadOnly = true;
             registerBox_value.Text = rcvMessage.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value.ToString();

@@ -229,8 +229,9 @@ namespace gridmodule_configtool.GUI
                     _Table_.Columns.Add(new DataGridViewTextBoxColumn());
                     _Table_.Columns[4].Name = Resources.tbl_FW_Signature;
 
-                    // Create rows
-                    _Table_.Rows.Add(GetLog.PeriodList.Count);
+                    // Create rows; Rows.Add refuses a count of 0, so a log without entries yet
+                    // shows an empty table
+                    if (GetLog.PeriodList.Count > 0) _Table_.Rows.Add(GetLog.PeriodList.Count);
 
                     // Stored widths are applied after the columns exist and rows are added; a
                     // negative stored width means no saved value, and that column sizes itself to
@@ -515,6 +516,7 @@ namespace gridmodule_configtool.GUI
                     // Manual only after that.
                     EditFrom.ShowDialog();
                     EditFrom.StartPosition = FormStartPosition.Manual;
+                    EditFrom.Dispose();
                 }
             }
         }

@@ -295,35 +295,38 @@ namespace gridmodule_configtool.GUI
             {
                 try
                 {
-                    StreamWriter fileWriter = new StreamWriter(userDialog.FileName);
-
-                    // Relies on the grid control having been added to Panel2 before the export
-                    // button, so that index 0 is the grid.
-                    DataGridView table = (DataGridView)this.splitContainerConfiguration.Panel2.Controls[0].Controls[0].Controls[0];
-
-                    for (int i = 0; i < table.Columns.Count; i++)
+                    // The writer is released on every way out, so a failed export leaves no locked file.
+                    using (StreamWriter fileWriter = new StreamWriter(userDialog.FileName))
                     {
-                        fileWriter.Write(table.Columns[i].Name + "\t");
-                    }
-                    fileWriter.Write(Environment.NewLine);
 
-                    for (int i = 0; i < table.Rows.Count; i++)
-                    {
-                        for (int j = 0; j < table.Columns.Count; j++)
+                        // Relies on the grid control having been added to Panel2 before the export
+                        // button, so that index 0 is the grid.
+                        DataGridView table = (DataGridView)this.splitContainerConfiguration.Panel2.Controls[0].Controls[0].Controls[0];
+
+                        for (int i = 0; i < table.Columns.Count; i++)
                         {
-                            if (table.Rows[i].Cells[j] is DataGridViewButtonCell)
-                            {
-                                fileWriter.Write(table.Rows[i].Cells[j].Tag + "\t");
-                            }
-                            else
-                            {
-                                fileWriter.Write(table.Rows[i].Cells[j].Value + "\t");
-                            }
+                            fileWriter.Write(table.Columns[i].Name + "\t");
                         }
                         fileWriter.Write(Environment.NewLine);
+
+                        for (int i = 0; i < table.Rows.Count; i++)
+                        {
+                            for (int j = 0; j < table.Columns.Count; j++)
+                            {
+                                if (table.Rows[i].Cells[j] is DataGridViewButtonCell)
+                                {
+                                    fileWriter.Write(table.Rows[i].Cells[j].Tag + "\t");
+                                }
+                                else
+                                {
+                                    fileWriter.Write(table.Rows[i].Cells[j].Value + "\t");
+                                }
+                            }
+                            fileWriter.Write(Environment.NewLine);
+                        }
+                        fileWriter.Flush();
+                        fileWriter.Close();
                     }
-                    fileWriter.Flush();
-                    fileWriter.Close();
                     MessageBox.Show(Properties.Resources.msg_ExportSucceeded);
                 }
                 catch
@@ -342,7 +345,7 @@ namespace gridmodule_configtool.GUI
             DataGridView table = (DataGridView)this.splitContainerConfiguration.Panel2.Controls[0].Controls[0].Controls[0];
 
             int baseRow = table.Rows.Count;
-            table.Rows.Add(response.PeriodList.Count);
+            if (response.PeriodList.Count > 0) table.Rows.Add(response.PeriodList.Count);
             for (int i = 0; i < response.PeriodList.Count; i++)
             {
                 // The device clock and the PC clock are not compared directly. Each entry's age is

@@ -154,8 +154,8 @@ namespace gridmodule_configtool.GUI
                                                             if ((ar.AttentionNo.Value != Properties.Resources.attentionRes_OK_OBIS)
                                                                 && (ar.AttentionNo.Value != Properties.Resources.attentionRes_OK_Delay_OBIS))
                                                             {
-                                                                //Collect occurred parameter issue
-                                                                writeErrorInfo.Add((i + 1).ToString() + "|" + j + "|" + ar.AttentionNo.Value);
+                                                                //Collect occurred parameter issue; each tree entry holds the answers of one block, in block order
+                                                                writeErrorInfo.Add((gppr.ParameterTree.ChildList.IndexOf(tree) + 1).ToString() + "|" + j + "|" + ar.AttentionNo.Value);
                                                             }
                                                         }
                                                     }
