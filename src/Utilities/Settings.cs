@@ -191,15 +191,16 @@ namespace gridmodule_configtool.Utilities
             Settings settings = new Settings();
 
             // Any failure, such as a missing file or malformed XML, is swallowed and the default
-            // instance is kept. The stream is only closed when deserialization succeeds.
+            // instance is kept. The stream is closed either way.
             try
             {
                 XmlSerializer x = new XmlSerializer(typeof(Settings));
-                System.IO.FileStream s = new System.IO.FileStream(System.AppDomain.CurrentDomain.BaseDirectory + SETTINGSFILEPATH, System.IO.FileMode.Open);
-                settings = (Settings)x.Deserialize(s);
+                using (System.IO.FileStream s = new System.IO.FileStream(System.AppDomain.CurrentDomain.BaseDirectory + SETTINGSFILEPATH, System.IO.FileMode.Open))
+                {
+                    settings = (Settings)x.Deserialize(s);
 
-                s.Close();
-
+                    s.Close();
+                }
             }
             catch (Exception)
             {
