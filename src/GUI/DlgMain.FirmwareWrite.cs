@@ -38,11 +38,11 @@ namespace gridmodule_configtool.GUI
          try
          {
             #region check if firmware is for this node..
-            List<_SML_Message> SendMessageXML;
+            List<_SML_Message> statusRequest;
             GetProcParameterResponse receivedResponse;
 
-            SendMessageXML = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_fw_Status_OBIS);
-            receivedResponse = ReadProcParameter(SendMessageXML);
+            statusRequest = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_fw_Status_OBIS);
+            receivedResponse = ReadProcParameter(statusRequest);
             if (receivedResponse == null)
                throw new Exception();
 
@@ -65,10 +65,10 @@ namespace gridmodule_configtool.GUI
                   string CleanPDU = "";
                   int BroadcastMsgBodyIndex = -1;
 
-                  foreach (string XMLEncodedMessage in PDUList)
+                  foreach (string pdu in PDUList)
                   {
-                     List<_SML_Message> tmpXMLMessages = _SML_Message.DeserializeList(SML_LibInterface.PDUToXML(XMLEncodedMessage));
-                     foreach (_SML_Message message in tmpXMLMessages)
+                     List<_SML_Message> pduMessages = _SML_Message.DeserializeList(SML_LibInterface.PDUToXML(pdu));
+                     foreach (_SML_Message message in pduMessages)
                      {
                         // A message matches when its block number (child 1 of its parameter tree)
                         // equals the device's last confirmed block; the break leaves the inner
@@ -77,10 +77,10 @@ namespace gridmodule_configtool.GUI
                         {
                            // IndexOf returns the first equal string, so a duplicate PDU earlier in
                            // the list would yield that earlier index.
-                           current = PDUList.IndexOf(XMLEncodedMessage) + 1; // retrieve target message index
+                           current = PDUList.IndexOf(pdu) + 1; // retrieve target message index
                            // Points at the message following the confirmed block within this PDU,
                            // i.e. the first block the device still needs.
-                           BroadcastMsgBodyIndex = tmpXMLMessages.IndexOf(message) + 1;
+                           BroadcastMsgBodyIndex = pduMessages.IndexOf(message) + 1;
                            break;
                         }
                      }
@@ -90,7 +90,7 @@ namespace gridmodule_configtool.GUI
                         // If the next message is the last one in the PDU, there is nothing left to
                         // write from this PDU; the outer loop is left with CleanPDU empty, so the
                         // PDU is resent unchanged.
-                        if (BroadcastMsgBodyIndex >= (tmpXMLMessages.Count - 1))
+                        if (BroadcastMsgBodyIndex >= (pduMessages.Count - 1))
                            break; // unsuitable as transaction id contains no payload to write, stumbled into missing msgbody entries
 
                         // Undo the +1 so current indexes the PDU holding the confirmed block; that
@@ -103,59 +103,59 @@ namespace gridmodule_configtool.GUI
                            // Counting down keeps lower indices valid while removing, and stops at
                            // 1 so the open message at index 0 survives. Example:
                            // BroadcastMsgBodyIndex 4 removes indices 3, 2 and 1.
-                           tmpXMLMessages.RemoveAt(x);
+                           pduMessages.RemoveAt(x);
                         }
 
                         // assign full password to requestfile if even existant
-                        if (((OpenRequest)tmpXMLMessages[0].MessageBody[0]).PassWord.Value == null)
-                           ((OpenRequest)tmpXMLMessages[0].MessageBody[0]).PassWord = null;
+                        if (((OpenRequest)pduMessages[0].MessageBody[0]).PassWord.Value == null)
+                           ((OpenRequest)pduMessages[0].MessageBody[0]).PassWord = null;
 
                         // modify messageparameterlist of all except first messages to only write last packet
-                       for (int x = 1; x < (tmpXMLMessages.Count - 1); x++)
+                       for (int x = 1; x < (pduMessages.Count - 1); x++)
                        {
                           // CRC set to zero before reserialising, since the message content
                           // changes after this.
-                          tmpXMLMessages[x].CRC16.Value = 0;
-                          if (((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).PassWord.Value == null)
-                             ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).PassWord = null;
+                          pduMessages[x].CRC16.Value = 0;
+                          if (((SetProcParameterRequest)pduMessages[x].MessageBody[0]).PassWord.Value == null)
+                             ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).PassWord = null;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTreePath.TreePathStrings.Add(new _OctetString());
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTreePath.TreePathStrings[0].Value = ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ParameterName.Value;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTreePath.TreePathStrings.Add(new _OctetString());
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTreePath.TreePathStrings[0].Value = ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ParameterName.Value;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildListQuantity = ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList.Count;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ParameterValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildListQuantity = ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList.Count;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ParameterValue = null;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLPeriodEntry = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLTime = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLValue.IntegerValue = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLValue.UnsignedValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLPeriodEntry = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLTime = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLValue.IntegerValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[0].ParameterValue.SMLValue.UnsignedValue = null;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLPeriodEntry = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLTime = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLValue.IntegerValue = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLValue.OctetStringValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLPeriodEntry = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLTime = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLValue.IntegerValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[1].ParameterValue.SMLValue.OctetStringValue = null;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLPeriodEntry = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLTime = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLValue.IntegerValue = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLValue.UnsignedValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLPeriodEntry = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLTime = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLValue.IntegerValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ParameterValue.SMLValue.UnsignedValue = null;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildListQuantity = 2;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildListQuantity = 2;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLPeriodEntry = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLTime = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLValue.IntegerValue = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLValue.OctetStringValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLPeriodEntry = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLTime = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLValue.IntegerValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[0].ParameterValue.SMLValue.OctetStringValue = null;
 
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLPeriodEntry = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLTime = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLValue.IntegerValue = null;
-                          ((SetProcParameterRequest)tmpXMLMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLValue.UnsignedValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLPeriodEntry = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLTime = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLValue.IntegerValue = null;
+                          ((SetProcParameterRequest)pduMessages[x].MessageBody[0]).ParameterTree.ChildList[2].ChildList[1].ParameterValue.SMLValue.UnsignedValue = null;
                        }
 
                         // The trimmed list still starts with the open message and ends with the
                         // last message, because the loop above never touches index 0 or Count - 1.
-                        CleanPDU = SML_LibInterface.XMLToPDU(_SML_Message.SerializeList(tmpXMLMessages));
+                        CleanPDU = SML_LibInterface.XMLToPDU(_SML_Message.SerializeList(pduMessages));
                         break;
                      }
                   }
@@ -215,17 +215,17 @@ namespace gridmodule_configtool.GUI
 
                   // An empty reply means the block was accepted; any other text is an attention
                   // code and ends the transfer.
-                  string XMLData = SendWriteRequest(PDUList[current], Timeout);
-                  if (XMLData != "")
+                  string errorMessage = SendWriteRequest(PDUList[current], Timeout);
+                  if (errorMessage != "")
                   {
                      // These two attention codes get specific messages; any other non-empty reply
                      // is reported as a communication error.
-                     if (XMLData == Properties.Resources.attentionRes_ValueOutOfRange_OBIS)
+                     if (errorMessage == Properties.Resources.attentionRes_ValueOutOfRange_OBIS)
                      {
                         e.Result = Properties.Resources.msg_FWCannotBeWrittenYet;
                         break;
                      }
-                     else if (XMLData == Properties.Resources.attentionRes_WrongFWSignature_OBIS)
+                     else if (errorMessage == Properties.Resources.attentionRes_WrongFWSignature_OBIS)
                      {
                         e.Result = Properties.Resources.msg_FWWrongSignature;
                         break;

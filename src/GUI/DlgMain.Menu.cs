@@ -406,13 +406,13 @@ namespace gridmodule_configtool.GUI
                             }
                             string request = _SML_Message.SerializeList(Request_List);
 
-                            List<_SML_Message> _tmpMsg_List = Communication.SendReceiveSMLMessage_DelayedRead(SML_LibInterface.XMLToPDU(request));
+                            List<_SML_Message> _responseList = Communication.SendReceiveSMLMessage_DelayedRead(SML_LibInterface.XMLToPDU(request));
                             // An empty answer list is treated as a timeout. A non-empty list goes
                             // to CheckWriteRequestAnswer, where an empty error string means
                             // success.
-                            if (_tmpMsg_List.Count > 0)
+                            if (_responseList.Count > 0)
                             {
-                                String _errorMessage = CheckWriteRequestAnswer(_tmpMsg_List);
+                                String _errorMessage = CheckWriteRequestAnswer(_responseList);
                                 if (_errorMessage == "")
                                 {
                                     if (_DelayTime == 0)

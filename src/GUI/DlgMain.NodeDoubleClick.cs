@@ -19,7 +19,7 @@ namespace gridmodule_configtool.GUI
         #region TreeView node double click
         private void treeViewConfiguration_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            List<_SML_Message> requests = new List<_SML_Message>();
+            List<_SML_Message> responses = new List<_SML_Message>();
 
             try
             {
@@ -204,9 +204,9 @@ namespace gridmodule_configtool.GUI
                     {
                         // The status of the inputs arrives as a single unsigned bitmask.
                         List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_StatusInputs_OBIS);
-                        requests = Communication.SendReceiveSMLMessage(request);
+                        responses = Communication.SendReceiveSMLMessage(request);
 
-                        foreach (_SML_Message res in requests)
+                        foreach (_SML_Message res in responses)
                         {
                             if (res.MessageBody.Count > 0 && res.MessageBody[0].GetType() == typeof(GetProcParameterResponse))
                             {
@@ -265,9 +265,9 @@ namespace gridmodule_configtool.GUI
                         // The status word is one unsigned value of at least 42 bits, split into
                         // the rows below.
                         List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_StatusWord_OBIS);
-                        requests = Communication.SendReceiveSMLMessage(request);
+                        responses = Communication.SendReceiveSMLMessage(request);
 
-                        foreach (_SML_Message res in requests)
+                        foreach (_SML_Message res in responses)
                         {
                             if (res.MessageBody.Count > 0 && res.MessageBody[0].GetType() == typeof(GetProcParameterResponse))
                             {
@@ -376,10 +376,10 @@ namespace gridmodule_configtool.GUI
                     {
                         // The alarm register is one unsigned value of 64 bits, decoded row by row.
                         List<_SML_Message> request = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_log_AlarmRegister_OBIS);
-                        requests = Communication.SendReceiveSMLMessage(request);
+                        responses = Communication.SendReceiveSMLMessage(request);
 
                         // Loop over answer messages
-                        foreach (_SML_Message res in requests)
+                        foreach (_SML_Message res in responses)
                         {
                             if (res.MessageBody.Count > 0 && res.MessageBody[0].GetType() == typeof(GetProcParameterResponse))
                             {
@@ -532,14 +532,14 @@ namespace gridmodule_configtool.GUI
                                 // The tooltip shows the event-number text belonging to the raw
                                 // event number.
                                 dgv.Rows[index].Cells[3].ToolTipText = GetEventToolTipText(rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value);
-                                for (int tmp = 1; tmp < rcvMsg.PeriodList[index].ValueList.Count; tmp++)
+                                for (int valueIndex = 1; valueIndex < rcvMsg.PeriodList[index].ValueList.Count; valueIndex++)
                                 {
                                     // Each measured value is the raw integer times 10 to the power
                                     // of its header's scaler. For example, raw 2301 with scaler -1
                                     // is shown as 230.1. Value 0 is the event number and is
                                     // handled separately, so this loop starts at 1 and writes into
-                                    // column tmp + 3.
-                                    dgv.Rows[index].Cells[tmp + 3].Value = (Math.Pow(10, scalerList[tmp]) * rcvMsg.PeriodList[index].ValueList[tmp].Value.IntegerValue.Value).ToString();
+                                    // column valueIndex + 3.
+                                    dgv.Rows[index].Cells[valueIndex + 3].Value = (Math.Pow(10, scalerList[valueIndex]) * rcvMsg.PeriodList[index].ValueList[valueIndex].Value.IntegerValue.Value).ToString();
                                 }
                             }
                             ResizeTableWithoutSettings(dgv, Settings.Instance.TableWidths_LogOverUndervoltage);
@@ -608,11 +608,11 @@ namespace gridmodule_configtool.GUI
                                 dgv.Rows[index].Cells[2].Tag = rcvMsg.PeriodList[index].Status.Value;
                                 dgv.Rows[index].Cells[3].Value = rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value;
                                 dgv.Rows[index].Cells[3].ToolTipText = GetEventToolTipText(rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value);
-                                for (int tmp = 1; tmp < rcvMsg.PeriodList[index].ValueList.Count; tmp++)
+                                for (int valueIndex = 1; valueIndex < rcvMsg.PeriodList[index].ValueList.Count; valueIndex++)
                                 {
                                     // The values are scaled as in the over/undervoltage log: raw
                                     // value times 10 to the power of the matching header scaler.
-                                    dgv.Rows[index].Cells[tmp + 3].Value = (Math.Pow(10, scalerList[tmp]) * rcvMsg.PeriodList[index].ValueList[tmp].Value.IntegerValue.Value).ToString();
+                                    dgv.Rows[index].Cells[valueIndex + 3].Value = (Math.Pow(10, scalerList[valueIndex]) * rcvMsg.PeriodList[index].ValueList[valueIndex].Value.IntegerValue.Value).ToString();
                                 }
                             }
                             ResizeTableWithoutSettings(dgv, Settings.Instance.TableWidths_LogPhaseFailure);
@@ -681,11 +681,11 @@ namespace gridmodule_configtool.GUI
                                 dgv.Rows[index].Cells[2].Tag = rcvMsg.PeriodList[index].Status.Value;
                                 dgv.Rows[index].Cells[3].Value = rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value;
                                 dgv.Rows[index].Cells[3].ToolTipText = GetEventToolTipText(rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value);
-                                for (int tmp = 1; tmp < rcvMsg.PeriodList[index].ValueList.Count; tmp++)
+                                for (int valueIndex = 1; valueIndex < rcvMsg.PeriodList[index].ValueList.Count; valueIndex++)
                                 {
                                     // The phase angles are scaled by their header scaler in the
                                     // same way as the voltage logs.
-                                    dgv.Rows[index].Cells[tmp + 3].Value = (Math.Pow(10, scalerList[tmp]) * rcvMsg.PeriodList[index].ValueList[tmp].Value.IntegerValue.Value).ToString();
+                                    dgv.Rows[index].Cells[valueIndex + 3].Value = (Math.Pow(10, scalerList[valueIndex]) * rcvMsg.PeriodList[index].ValueList[valueIndex].Value.IntegerValue.Value).ToString();
                                 }
                             }
                             ResizeTableWithoutSettings(dgv, Settings.Instance.TableWidths_LogPhaseAngleMonitor);
@@ -754,11 +754,11 @@ namespace gridmodule_configtool.GUI
                                 dgv.Rows[index].Cells[2].Tag = rcvMsg.PeriodList[index].Status.Value;
                                 dgv.Rows[index].Cells[3].Value = rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value;
                                 dgv.Rows[index].Cells[3].ToolTipText = GetEventToolTipText(rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value);
-                                for (int tmp = 1; tmp < rcvMsg.PeriodList[index].ValueList.Count; tmp++)
+                                for (int valueIndex = 1; valueIndex < rcvMsg.PeriodList[index].ValueList.Count; valueIndex++)
                                 {
                                     // Four values follow the event number here (L1, L2, L3, N),
                                     // filling columns 4 to 7.
-                                    dgv.Rows[index].Cells[tmp + 3].Value = (Math.Pow(10, scalerList[tmp]) * rcvMsg.PeriodList[index].ValueList[tmp].Value.IntegerValue.Value).ToString();
+                                    dgv.Rows[index].Cells[valueIndex + 3].Value = (Math.Pow(10, scalerList[valueIndex]) * rcvMsg.PeriodList[index].ValueList[valueIndex].Value.IntegerValue.Value).ToString();
                                 }
                             }
                             ResizeTableWithoutSettings(dgv, Settings.Instance.TableWidths_LogOvercurrent);
@@ -849,10 +849,10 @@ namespace gridmodule_configtool.GUI
                                 dgv.Rows[index].Cells[3].ToolTipText = GetEventToolTipText(rcvMsg.PeriodList[index].ValueList[0].Value.UnsignedValue.Value);
                                 // Bits 0-3 of ValueList[1] are outputs 1-4, shown in columns 9-12.
                                 // For example, a value of 5 switches on outputs 1 and 3.
-                                for (int tmp = 0; tmp < 4; tmp++)
+                                for (int bit = 0; bit < 4; bit++)
                                 {
-                                    if ((rcvMsg.PeriodList[index].ValueList[1].Value.UnsignedValue.Value & (ulong)Math.Pow(2, tmp)) != 0) dgv.Rows[index].Cells[tmp + 9].Value = Properties.Resources.output_on;
-                                    else dgv.Rows[index].Cells[tmp + 9].Value = Properties.Resources.output_off;
+                                    if ((rcvMsg.PeriodList[index].ValueList[1].Value.UnsignedValue.Value & (ulong)Math.Pow(2, bit)) != 0) dgv.Rows[index].Cells[bit + 9].Value = Properties.Resources.output_on;
+                                    else dgv.Rows[index].Cells[bit + 9].Value = Properties.Resources.output_off;
                                 }
                                 // Switch this bit around, because the returned value has the opposite meaning of the dialog: "set output 5".
                                 if ((rcvMsg.PeriodList[index].ValueList[1].Value.UnsignedValue.Value & (ulong)Math.Pow(2, 4)) == 0)
@@ -877,11 +877,11 @@ namespace gridmodule_configtool.GUI
                                     dgv.Rows[index].Cells[16].Value = Properties.Resources.output_off;
                                 }
                                 // Bits 0-4 of ValueList[2] are inputs 1-5, shown in columns 4-8.
-                                for (int tmp = 0; tmp < 5; tmp++)
+                                for (int bit = 0; bit < 5; bit++)
                                 {
-                                    if ((rcvMsg.PeriodList[index].ValueList[2].Value.UnsignedValue.Value & (ulong)Math.Pow(2, tmp)) != 0)
-                                        dgv.Rows[index].Cells[tmp + 4].Value = Properties.Resources.output_on;
-                                    else dgv.Rows[index].Cells[tmp + 4].Value = Properties.Resources.output_off;
+                                    if ((rcvMsg.PeriodList[index].ValueList[2].Value.UnsignedValue.Value & (ulong)Math.Pow(2, bit)) != 0)
+                                        dgv.Rows[index].Cells[bit + 4].Value = Properties.Resources.output_on;
+                                    else dgv.Rows[index].Cells[bit + 4].Value = Properties.Resources.output_off;
                                 }
                             }
                             ResizeTableWithoutSettings(dgv, Settings.Instance.TableWidths_LogIOStatusChange);
@@ -1084,10 +1084,10 @@ namespace gridmodule_configtool.GUI
                                 {
                                     // Get the oldest entry in MDP
                                     sndMsg = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, 0, 0);
-                                    requests = Communication.SendReceiveSMLMessage(sndMsg);
+                                    responses = Communication.SendReceiveSMLMessage(sndMsg);
                                     bool responseAvailable = false;
 
-                                    foreach (_SML_Message msg in requests)
+                                    foreach (_SML_Message msg in responses)
                                     {
                                         if (msg.MessageBody.Count > 0 && msg.MessageBody[0].GetType() == typeof(GetProfilePackResponse))
                                         {
@@ -1106,9 +1106,9 @@ namespace gridmodule_configtool.GUI
                                     {
                                         // Request latest entry in MDP
                                         sndMsg = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, SECINDEX_MAX, SECINDEX_MAX);
-                                        requests = Communication.SendReceiveSMLMessage(sndMsg);
+                                        responses = Communication.SendReceiveSMLMessage(sndMsg);
 
-                                        foreach (_SML_Message msg in requests)
+                                        foreach (_SML_Message msg in responses)
                                         {
                                             if (msg.MessageBody.Count > 0 && msg.MessageBody[0].GetType() == typeof(GetProfilePackResponse))
                                             {
@@ -1162,8 +1162,8 @@ namespace gridmodule_configtool.GUI
                                     // converting the picked wall-clock times into device seconds
                                     // indexes.
                                     sndMsg = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_SecondsIndex_OBIS);
-                                    requests = Communication.SendReceiveSMLMessage(sndMsg);
-                                    foreach (_SML_Message msg in requests)
+                                    responses = Communication.SendReceiveSMLMessage(sndMsg);
+                                    foreach (_SML_Message msg in responses)
                                     {
                                         if (msg.MessageBody.Count > 0 && msg.MessageBody[0].GetType() == typeof(GetProcParameterResponse))
                                         {
@@ -1204,8 +1204,8 @@ namespace gridmodule_configtool.GUI
                                     // This is the number of chunks, rounded up, for a span split
                                     // into hundredths. A span of 250 gives 250 / 100 = 2, plus 1
                                     // for the remainder, so 3. A span of 300 gives exactly 3.
-                                    Int64 chunkSize = (stopSecIdx - startSecIdx) / 100;
-                                    if ((stopSecIdx - startSecIdx) % 100 != 0) chunkSize++;
+                                    Int64 chunkCount = (stopSecIdx - startSecIdx) / 100;
+                                    if ((stopSecIdx - startSecIdx) % 100 != 0) chunkCount++;
 
                                     List<Int64> varList = new List<Int64>();
                                     varList.Add(startSecIdx);
@@ -1214,18 +1214,18 @@ namespace gridmodule_configtool.GUI
                                     // first and stop second. The progress dialog is set up after
                                     // the worker has been started.
                                     backgroundWorkerMDP.RunWorkerAsync(varList);
-                                    initializeProgressDialog(Properties.Resources.progress_Title_MDP, "", false, chunkSize.ToString());
+                                    initializeProgressDialog(Properties.Resources.progress_Title_MDP, "", false, chunkCount.ToString());
                                 }
                                 else
                                 {
                                     sndMsg = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, startSecIdx, stopSecIdx);
-                                    requests = Communication.SendReceiveSMLMessage(sndMsg);
+                                    responses = Communication.SendReceiveSMLMessage(sndMsg);
                                     // First call, no multiple communication messages beeing sent
                                     HeadersSet = false;
 
                                     // fillProfileList returns msg_Success when it works; any other
                                     // string is the error text shown to the user.
-                                    msg_Error = fillProfileList(requests);
+                                    msg_Error = fillProfileList(responses);
                                     if (msg_Error != Properties.Resources.msg_Success)
                                     {
                                         MessageBox.Show(msg_Error,
@@ -1248,10 +1248,10 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_w_p_MDPCapturePeriod)
                     {
                         // Read current capture period
-                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_p_MDPCapturePeriod_OBIS);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_p_MDPCapturePeriod_OBIS);
                         // The current period is read before the dialog opens so the text box
                         // starts with the device's value.
-                        GetProcParameterResponse responseData = ReadProcParameter(messageRead);
+                        GetProcParameterResponse responseData = ReadProcParameter(message);
 
                         UC_SingleValue uc_SingleValue = new UC_SingleValue();
                         DlgEdit dlg = new DlgEdit();
@@ -1285,17 +1285,17 @@ namespace gridmodule_configtool.GUI
 
                         if (result == DialogResult.OK)
                         {
-                            UInt64 tmp = 0;
+                            UInt64 capturePeriod = 0;
                             bool ok = false;
                             while (!ok)
                             {
                                 try
                                 {
-                                    tmp = UInt64.Parse(tb.Text);
+                                    capturePeriod = UInt64.Parse(tb.Text);
                                     // The capture period is accepted only between 1 and 3600.
                                     // Parse failures and out-of-range values both reach the same
                                     // message through the catch.
-                                    if (tmp >= 1 && tmp <= 3600)
+                                    if (capturePeriod >= 1 && capturePeriod <= 3600)
                                     {
                                         ok = true;
                                     }
@@ -1321,10 +1321,10 @@ namespace gridmodule_configtool.GUI
                             }
                             if (ok)
                             {
-                                messageRead = _SML_Message.Build_SetProcParameterRequest(
+                                message = _SML_Message.Build_SetProcParameterRequest(
                                     Properties.Resources.node_r_p_MDPCapturePeriod_OBIS,
-                                    tmp);
-                                string res = SendWriteRequest(messageRead);
+                                    capturePeriod);
+                                string res = SendWriteRequest(message);
                                 // An empty result from SendWriteRequest means success. Any other
                                 // string is first offered to reportAttentionResponse, and the
                                 // generic communication error appears only when that function does
@@ -1348,27 +1348,27 @@ namespace gridmodule_configtool.GUI
                     else if (e.Node.Name == Properties.Resources.node_w_fim_OutputEncoding)
                     {
                         // Read output encoding
-                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
-                        GetProcParameterResponse responseData = ReadProcParameter(messageRead);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_OutputEncoding_OBIS);
+                        GetProcParameterResponse responseData = ReadProcParameter(message);
 
                         UC_SingleSwitch uc_SingleSwitch = new UC_SingleSwitch();
                         DlgEdit dlg = new DlgEdit();
                         dlg.Controls[2].Controls.Add(uc_SingleSwitch);
                         GroupBox uc_gb = (GroupBox)uc_SingleSwitch.Controls[0];
                         uc_gb.Text = Properties.Resources.node_r_fim_OutputEncoding_Text;
-                        RadioButton rb1 = (RadioButton)uc_SingleSwitch.Controls[0].Controls[1];
-                        RadioButton rb2 = (RadioButton)uc_SingleSwitch.Controls[0].Controls[0];
-                        rb1.Text = Properties.Resources.node_r_fim_EEG_Text;
-                        rb2.Text = Properties.Resources.node_r_fim_bin_Text;
+                        RadioButton rbEEG = (RadioButton)uc_SingleSwitch.Controls[0].Controls[1];
+                        RadioButton rbBinary = (RadioButton)uc_SingleSwitch.Controls[0].Controls[0];
+                        rbEEG.Text = Properties.Resources.node_r_fim_EEG_Text;
+                        rbBinary.Text = Properties.Resources.node_r_fim_bin_Text;
                         // Encoding 0 selects the EEG button; any other value selects the binary
                         // one.
                         if (responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value == 0)
                         {
-                            rb1.Checked = true;
+                            rbEEG.Checked = true;
                         }
                         else
                         {
-                            rb2.Checked = true;
+                            rbBinary.Checked = true;
                         }
 
                         uc_gb.Anchor = AnchorStyles.Top | AnchorStyles.Left;
@@ -1391,16 +1391,16 @@ namespace gridmodule_configtool.GUI
                         dlg.StartPosition = FormStartPosition.Manual;
                         if (result == DialogResult.OK)
                         {
-                            UInt64 tmp = 0;
+                            UInt64 outputEncoding = 0;
                             // Writing back is limited to the two values 0 (EEG) and 1 (binary).
-                            if (rb2.Checked == true)
+                            if (rbBinary.Checked == true)
                             {
-                                tmp = 1;
+                                outputEncoding = 1;
                             }
-                            messageRead = _SML_Message.Build_SetProcParameterRequest(
+                            message = _SML_Message.Build_SetProcParameterRequest(
                                 Properties.Resources.node_r_fim_OutputEncoding_OBIS,
-                                tmp);
-                            string res = SendWriteRequest(messageRead);
+                                outputEncoding);
+                            string res = SendWriteRequest(message);
                             if (res == "")
                             {
                                 Read_fim_OutputEncoding();
@@ -1587,7 +1587,7 @@ namespace gridmodule_configtool.GUI
                                 // grid values are accepted.
                                 val[3] = (UInt64)cb.SelectedIndex;
 
-                                List<bool> possibleValues = new List<bool>() { false, false, false, false };
+                                List<bool> writeSucceeded = new List<bool>() { false, false, false, false };
                                 for (int index = 0; index < object_names.Count; index++)
                                 {
                                     // A parameter is written only when it was not read or has
@@ -1598,16 +1598,16 @@ namespace gridmodule_configtool.GUI
                                         message = _SML_Message.Build_SetProcParameterRequest(
                                             object_names[index],
                                             val[index]);
-                                        possibleValues[index] = SendWriteRequest(message) == "";
+                                        writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
                                     else
                                     {
-                                        possibleValues[index] = true;
+                                        writeSucceeded[index] = true;
                                     }
                                 }
                                 // ok is combined with each write result, so the readback runs only
                                 // when every needed write succeeded.
-                                foreach (bool pos in possibleValues)
+                                foreach (bool pos in writeSucceeded)
                                 {
                                     ok &= pos;
                                 }
@@ -1748,7 +1748,7 @@ namespace gridmodule_configtool.GUI
                                 }
                                 if (ok)
                                 {
-                                    List<bool> possibleValues = new List<bool>() { false, false, false, false };
+                                    List<bool> writeSucceeded = new List<bool>() { false, false, false, false };
                                     // In this dialog all four values are written every time,
                                     // whether changed or not.
                                     for (int index = 0; index < object_names.Count; index++)
@@ -1756,9 +1756,9 @@ namespace gridmodule_configtool.GUI
                                         message = _SML_Message.Build_SetProcParameterRequest(
                                             object_names[index],
                                             val[index]);
-                                        possibleValues[index] = SendWriteRequest(message) == "";
+                                        writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
-                                    foreach (bool pos in possibleValues)
+                                    foreach (bool pos in writeSucceeded)
                                     {
                                         ok &= pos;
                                     }
@@ -1888,10 +1888,10 @@ namespace gridmodule_configtool.GUI
                             // bytes from positions 2, 4, 6, 8 and 10.
                             if (outputCombVal.StartsWith("\\"))
                             {
-                                String tmp = outputCombVal.Substring(1);
-                                for (int index = 0; index < tmp.Length; index++)
+                                String byteChars = outputCombVal.Substring(1);
+                                for (int index = 0; index < byteChars.Length; index++)
                                 {
-                                    char c = tmp[index];
+                                    char c = byteChars[index];
                                     values.Add(Convert.ToUInt64(c));
                                 }
                             }
@@ -1911,10 +1911,10 @@ namespace gridmodule_configtool.GUI
                             {
                                 dgv2.Rows.Add();
                                 dgv2.Rows[index].Cells[0].Value = index + 1;
-                                for (int tmp = 0; tmp < 6; tmp++)
+                                for (int bit = 0; bit < 6; bit++)
                                 {
                                     dgv2.Columns[index].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-                                    dgv2.Rows[index].Cells[tmp + 1].Value = ((values[index] & (UInt64)Math.Pow(2, tmp)) == 0) ? false : true;
+                                    dgv2.Rows[index].Cells[bit + 1].Value = ((values[index] & (UInt64)Math.Pow(2, bit)) == 0) ? false : true;
                                 }
                                 if ((values[index] & (UInt64)Math.Pow(2, 7)) != 0)
                                 {
@@ -2057,8 +2057,8 @@ namespace gridmodule_configtool.GUI
                         TextBox tb = (TextBox)uc_SingleValue.Controls[0].Controls[0];
 
                         // Read current setting before dialog is shown
-                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_DebounceTimeInputSignal_OBIS);
-                        GetProcParameterResponse responseData = ReadProcParameter(messageRead);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_DebounceTimeInputSignal_OBIS);
+                        GetProcParameterResponse responseData = ReadProcParameter(message);
                         if (responseData == null) throw new Exception();
                         tb.Text = responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value.ToString();
 
@@ -2116,10 +2116,10 @@ namespace gridmodule_configtool.GUI
                             }
                             if (ok)
                             {
-                                messageRead = _SML_Message.Build_SetProcParameterRequest(
+                                message = _SML_Message.Build_SetProcParameterRequest(
                                     Properties.Resources.node_r_fim_DebounceTimeInputSignal_OBIS,
                                     val);
-                                string res = SendWriteRequest(messageRead);
+                                string res = SendWriteRequest(message);
                                 if (res == "")
                                 {
                                     Read_fim_DebounceTime();
@@ -2146,8 +2146,8 @@ namespace gridmodule_configtool.GUI
                         TextBox tb = (TextBox)uc_SingleValue.Controls[0].Controls[0];
                         
                         // Read current setting before dialog is shown
-                        List<_SML_Message> messageRead = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_TimeoutBridgingMode_OBIS);
-                        GetProcParameterResponse responseData = ReadProcParameter(messageRead);
+                        List<_SML_Message> message = _SML_Message.Build_GetProcParameterRequest(Properties.Resources.node_r_fim_TimeoutBridgingMode_OBIS);
+                        GetProcParameterResponse responseData = ReadProcParameter(message);
                         if (responseData == null) throw new Exception();
                         tb.Text = responseData.ParameterTree.ParameterValue.SMLValue.UnsignedValue.Value.ToString();
                         
@@ -2205,10 +2205,10 @@ namespace gridmodule_configtool.GUI
                             }
                             if (ok)
                             {
-                                messageRead = _SML_Message.Build_SetProcParameterRequest(
+                                message = _SML_Message.Build_SetProcParameterRequest(
                                     Properties.Resources.node_r_fim_TimeoutBridgingMode_OBIS,
                                     val);
-                                string res = SendWriteRequest(messageRead);
+                                string res = SendWriteRequest(message);
                                 if (res == "")
                                 {
                                     Read_fim_TimeoutBridgingMode();
@@ -2318,7 +2318,7 @@ namespace gridmodule_configtool.GUI
                         {
                             // Transfering to the safe array
                             List<int> val = new List<int>() { 0, 0, 0, 0, 0 };
-                            List<UInt64> valTmp = new List<UInt64>() { 0, 0, 0, 0 };
+                            List<UInt64> timeValues = new List<UInt64>() { 0, 0, 0, 0 };
                             List<int> lowerbounds = new List<int>() { 0, 0, -20, -20, PQ_SETTINGS_THRESHPHASEFAILURE_MIN, 1, 1, 1, 1 };
                             List<int> upperbounds = new List<int>() { 20, 20, 0, 0, PQ_SETTINGS_THRESHPHASEFAILURE_MAX, 120, 120, 120, PQ_SETTINGS_TIMETHRESHPHASEFAILURE_MAX };
                             List<string> object_names = new List<string>() { Properties.Resources.node_w_pq_Settings_ThreshCritOvervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshOvervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshCritUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshPhaseFailure_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshCritOverUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshOverUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshNominalVoltage_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshPhaseFailure_OBIS };
@@ -2340,14 +2340,14 @@ namespace gridmodule_configtool.GUI
                                     {
                                     }
                                 }
-                                for (int index = 0; index < valTmp.Count; index++)
+                                for (int index = 0; index < timeValues.Count; index++)
                                 {
                                     try
                                     {
                                         // The time rows start after the signed rows, at an offset
                                         // of val.Count.
-                                        valTmp[index] = UInt64.Parse(dgv.Rows[index + val.Count].Cells[1].Value.ToString());
-                                        if (valTmp[index] >= (UInt64)lowerbounds[index + val.Count] && valTmp[index] <= (UInt64)upperbounds[index + val.Count])
+                                        timeValues[index] = UInt64.Parse(dgv.Rows[index + val.Count].Cells[1].Value.ToString());
+                                        if (timeValues[index] >= (UInt64)lowerbounds[index + val.Count] && timeValues[index] <= (UInt64)upperbounds[index + val.Count])
                                         {
                                             possibleValues[index + val.Count] = true;
                                         }
@@ -2384,7 +2384,7 @@ namespace gridmodule_configtool.GUI
                             }
                             if (ok)
                             {
-                                List<bool> possibleValues = new List<bool>() { false, false, false, false, false, false, false, false, false };
+                                List<bool> writeSucceeded = new List<bool>() { false, false, false, false, false, false, false, false, false };
                                 for (int index = 0; index < val.Count; index++)
                                 {
                                     // Signed thresholds are compared against the value as read
@@ -2401,31 +2401,31 @@ namespace gridmodule_configtool.GUI
                                             object_names[index],
                                             0,
                                             56);
-                                        possibleValues[index] = SendWriteRequest(message) == "";
+                                        writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
                                     else
                                     {
-                                        possibleValues[index] = true;
+                                        writeSucceeded[index] = true;
                                     }
                                 }
-                                for (int index = 0; index < valTmp.Count; index++)
+                                for (int index = 0; index < timeValues.Count; index++)
                                 {
-                                    if ((actualValues[index] == null) || (valTmp[index] != (UInt64)actualValues[index + val.Count]))
+                                    if ((actualValues[index] == null) || (timeValues[index] != (UInt64)actualValues[index + val.Count]))
                                     {
                                         // Unsigned time settings use the shorter overload inside
                                         // the same parameter tree.
                                         message = _SML_Message.Build_SetProcParameterRequest(
                                             Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
                                             object_names[index + val.Count],
-                                            valTmp[index]);
-                                        possibleValues[index + val.Count] = SendWriteRequest(message) == "";
+                                            timeValues[index]);
+                                        writeSucceeded[index + val.Count] = SendWriteRequest(message) == "";
                                     }
                                     else
                                     {
-                                        possibleValues[index + val.Count] = true;
+                                        writeSucceeded[index + val.Count] = true;
                                     }
                                 }
-                                foreach (bool pos in possibleValues)
+                                foreach (bool pos in writeSucceeded)
                                 {
                                     ok &= pos;
                                 }
@@ -2524,7 +2524,7 @@ namespace gridmodule_configtool.GUI
                         {
                             // Transfering to the safe array
                             List<int> val = new List<int>() { 0, 0, 0, 0, 0, 0 };
-                            UInt64 valTmp = 0;
+                            UInt64 timeValue = 0;
                             // Each lower limit lies between -180 and 0 and each upper limit
                             // between 0 and 180, alternating. The time threshold is 1-120.
                             List<int> lowerbounds = new List<int>() { -180, 0, -180, 0, -180, 0, 1 };
@@ -2551,8 +2551,8 @@ namespace gridmodule_configtool.GUI
                                 try
                                 {
                                     // The time threshold is the row just after the six angle rows.
-                                    valTmp = UInt64.Parse(dgv.Rows[val.Count].Cells[1].Value.ToString());
-                                    if (valTmp >= (UInt64)lowerbounds[val.Count] && valTmp <= (UInt64)upperbounds[val.Count])
+                                    timeValue = UInt64.Parse(dgv.Rows[val.Count].Cells[1].Value.ToString());
+                                    if (timeValue >= (UInt64)lowerbounds[val.Count] && timeValue <= (UInt64)upperbounds[val.Count])
                                     {
                                         possibleValues[val.Count] = true;
                                     }
@@ -2588,7 +2588,7 @@ namespace gridmodule_configtool.GUI
                             }
                             if (ok)
                             {
-                                List<bool> possibleValues = new List<bool>() { false, false, false, false, false, false, false };
+                                List<bool> writeSucceeded = new List<bool>() { false, false, false, false, false, false, false };
                                 for (int index = 0; index < val.Count; index++)
                                 {
                                     if ((actualValues[index] == null) || (val[index] != (int)actualValues[index]))
@@ -2600,28 +2600,28 @@ namespace gridmodule_configtool.GUI
                                             object_names[index],
                                             0,
                                             8);
-                                        possibleValues[index] = SendWriteRequest(message) == "";
+                                        writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
                                     else
                                     {
-                                        possibleValues[index] = true;
+                                        writeSucceeded[index] = true;
                                     }
                                 }
                                 // The time threshold is written only when it differs from the
                                 // value read.
-                                if ((actualValues[val.Count] == null) || (valTmp != (UInt64)actualValues[val.Count]))
+                                if ((actualValues[val.Count] == null) || (timeValue != (UInt64)actualValues[val.Count]))
                                 {
                                     message = _SML_Message.Build_SetProcParameterRequest(
                                         Properties.Resources.node_r_pq_ThreshPhaseAngles_OBIS,
                                         object_names[val.Count],
-                                        valTmp);
-                                    possibleValues[val.Count] = SendWriteRequest(message) == "";
+                                        timeValue);
+                                    writeSucceeded[val.Count] = SendWriteRequest(message) == "";
                                 }
                                 else
                                 {
-                                    possibleValues[val.Count] = true;
+                                    writeSucceeded[val.Count] = true;
                                 }
-                                foreach (bool pos in possibleValues)
+                                foreach (bool pos in writeSucceeded)
                                 {
                                     ok &= pos;
                                 }
@@ -2715,7 +2715,7 @@ namespace gridmodule_configtool.GUI
                         {
                             // Transfering to the safe array
                             List<UInt64> val = new List<UInt64>() { 0, 0, 0, 0 };
-                            UInt64 valTmp = 0;
+                            UInt64 timeValue = 0;
                             List<int> lowerbounds = new List<int>() { 0, 0, 0, 0, 1 };
                             // Each current threshold is accepted from 0 to 100; the time threshold
                             // from 1 to 120.
@@ -2742,8 +2742,8 @@ namespace gridmodule_configtool.GUI
                                 }
                                 try
                                 {
-                                    valTmp = UInt64.Parse(dgv.Rows[val.Count].Cells[1].Value.ToString());
-                                    if (valTmp >= (UInt64)lowerbounds[val.Count] && valTmp <= (UInt64)upperbounds[val.Count])
+                                    timeValue = UInt64.Parse(dgv.Rows[val.Count].Cells[1].Value.ToString());
+                                    if (timeValue >= (UInt64)lowerbounds[val.Count] && timeValue <= (UInt64)upperbounds[val.Count])
                                     {
                                         possibleValues[val.Count] = true;
                                     }
@@ -2779,7 +2779,7 @@ namespace gridmodule_configtool.GUI
                             }
                             if (ok)
                             {
-                                List<bool> possibleValues = new List<bool>() { false, false, false, false, false };
+                                List<bool> writeSucceeded = new List<bool>() { false, false, false, false, false };
                                 for (int index = 0; index < val.Count; index++)
                                 {
                                     if ((actualValues[index] == null) || (val[index] != (UInt64)actualValues[index]))
@@ -2791,26 +2791,26 @@ namespace gridmodule_configtool.GUI
                                             object_names[index],
                                             0,
                                             56);
-                                        possibleValues[index] = SendWriteRequest(message) == "";
+                                        writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
                                     else
                                     {
-                                        possibleValues[index] = true;
+                                        writeSucceeded[index] = true;
                                     }
                                 }
-                                if ((actualValues[val.Count] == null) || (valTmp != (UInt64)actualValues[val.Count]))
+                                if ((actualValues[val.Count] == null) || (timeValue != (UInt64)actualValues[val.Count]))
                                 {
                                     message = _SML_Message.Build_SetProcParameterRequest(
                                         Properties.Resources.node_r_pq_ThreshOvercurrents_OBIS,
                                         object_names[val.Count],
-                                        valTmp);
-                                    possibleValues[val.Count] = SendWriteRequest(message) == "";
+                                        timeValue);
+                                    writeSucceeded[val.Count] = SendWriteRequest(message) == "";
                                 }
                                 else
                                 {
-                                    possibleValues[val.Count] = true;
+                                    writeSucceeded[val.Count] = true;
                                 }
-                                foreach (bool pos in possibleValues)
+                                foreach (bool pos in writeSucceeded)
                                 {
                                     ok &= pos;
                                 }
@@ -3116,9 +3116,9 @@ namespace gridmodule_configtool.GUI
                                             MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
                         {
                             List<_SML_Message> request = _SML_Message.Build_ExecProcParameterRequest(Properties.Resources.node_x_log_DeleteLogs_OBIS);
-                            requests = Communication.SendReceiveSMLMessage(request);
+                            responses = Communication.SendReceiveSMLMessage(request);
 
-                            foreach (_SML_Message res in requests)
+                            foreach (_SML_Message res in responses)
                             {
                                 // Success is reported only when an attention response carries one
                                 // of the two OK codes. Any other reply shows no message.

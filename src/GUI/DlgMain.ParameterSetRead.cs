@@ -633,17 +633,17 @@ namespace gridmodule_configtool.GUI
         {
             this.updatePSReadProgress(Properties.Resources.progress_ps_Read, currentBlockCount);
 
-            ulong defaultOutput = GetUInt64SMLValue(parameterOBISCode);
-            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCode, defaultOutput)[1]);
+            ulong parameterValue = GetUInt64SMLValue(parameterOBISCode);
+            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCode, parameterValue)[1]);
 
             if (splitContainerConfiguration.InvokeRequired)
             {
                 writeParameterBlockEntryDelegate del = new writeParameterBlockEntryDelegate(writeParameterBlockEntry);
-                this.Invoke(del, parameterName, defaultOutput);
+                this.Invoke(del, parameterName, parameterValue);
             }
             else
             {
-                writeParameterBlockEntry(parameterName, defaultOutput);
+                writeParameterBlockEntry(parameterName, parameterValue);
             }
         }
 
@@ -657,18 +657,18 @@ namespace gridmodule_configtool.GUI
         {
             this.updatePSReadProgress(Properties.Resources.progress_ps_Read, currentBlockCount);
 
-            int defaultOutput = GetIntSMLPeriodChildValue(new List<string>() { parameterOBISCodeParent, parameterOBISCodeChild });
+            int parameterValue = GetIntSMLPeriodChildValue(new List<string>() { parameterOBISCodeParent, parameterOBISCodeChild });
 
-            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, defaultOutput, parameterOBISCodeChild, scaler, SMLUnit)[1]);
+            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, parameterValue, parameterOBISCodeChild, scaler, SMLUnit)[1]);
 
             if (splitContainerConfiguration.InvokeRequired)
             {
                 writeParameterBlockEntryDelegate del = new writeParameterBlockEntryDelegate(writeParameterBlockEntry);
-                this.Invoke(del, parameterName, defaultOutput);
+                this.Invoke(del, parameterName, parameterValue);
             }
             else
             {
-                writeParameterBlockEntry(parameterName, defaultOutput);
+                writeParameterBlockEntry(parameterName, parameterValue);
             }
         }
 
@@ -680,26 +680,26 @@ namespace gridmodule_configtool.GUI
         {
             this.updatePSReadProgress(Properties.Resources.progress_ps_Read, currentBlockCount);
 
-            ulong defaultOutput = GetUInt64SMLChildValue(new List<string>() { parameterOBISCodeParent, parameterOBISCodeChild });
+            ulong parameterValue = GetUInt64SMLChildValue(new List<string>() { parameterOBISCodeParent, parameterOBISCodeChild });
             // SMLUnit == -1 means no scaler or unit is sent. In that case the scaler argument is
             // ignored.
             if (SMLUnit == -1)
             {
-                parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, defaultOutput)[1]);
+                parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, parameterValue)[1]);
             }
             else
             {
-                parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, defaultOutput, parameterOBISCodeChild, scaler, SMLUnit)[1]);
+                parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, parameterValue, parameterOBISCodeChild, scaler, SMLUnit)[1]);
             }
 
             if (splitContainerConfiguration.InvokeRequired)
             {
                 writeParameterBlockEntryDelegate del = new writeParameterBlockEntryDelegate(writeParameterBlockEntry);
-                this.Invoke(del, parameterName, defaultOutput);
+                this.Invoke(del, parameterName, parameterValue);
             }
             else
             {
-                writeParameterBlockEntry(parameterName, defaultOutput);
+                writeParameterBlockEntry(parameterName, parameterValue);
             }
         }
 
@@ -712,17 +712,17 @@ namespace gridmodule_configtool.GUI
         {
             this.updatePSReadProgress(Properties.Resources.progress_ps_Read, currentBlockCount);
 
-            ulong defaultOutput = GetUInt64SMLPeriodChildValue(new List<string>() { parameterOBISCodeParent, parameterOBISCodeChild });
-            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, defaultOutput, parameterOBISCodeChild, scaler, SMLUnit)[1]);
+            ulong parameterValue = GetUInt64SMLPeriodChildValue(new List<string>() { parameterOBISCodeParent, parameterOBISCodeChild });
+            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCodeParent, parameterOBISCodeChild, parameterValue, parameterOBISCodeChild, scaler, SMLUnit)[1]);
 
             if (splitContainerConfiguration.InvokeRequired)
             {
                 writeParameterBlockEntryDelegate del = new writeParameterBlockEntryDelegate(writeParameterBlockEntry);
-                this.Invoke(del, parameterName, defaultOutput);
+                this.Invoke(del, parameterName, parameterValue);
             }
             else
             {
-                writeParameterBlockEntry(parameterName, defaultOutput);
+                writeParameterBlockEntry(parameterName, parameterValue);
             }
         }
 
@@ -734,17 +734,17 @@ namespace gridmodule_configtool.GUI
         {
             this.updatePSReadProgress(Properties.Resources.progress_ps_Read, currentBlockCount);
 
-            string defaultOutput = GetStringSMLValue(parameterOBISCode);
-            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCode, defaultOutput)[1]);
+            string parameterValue = GetStringSMLValue(parameterOBISCode);
+            parameterSetBlock.Add(_SML_Message.Build_SetProcParameterRequest(parameterOBISCode, parameterValue)[1]);
 
             if (splitContainerConfiguration.InvokeRequired)
             {
                 writeParameterBlockEntryDelegate del = new writeParameterBlockEntryDelegate(writeParameterBlockEntry);
-                this.Invoke(del, parameterName, defaultOutput);
+                this.Invoke(del, parameterName, parameterValue);
             }
             else
             {
-                writeParameterBlockEntry(parameterName, defaultOutput);
+                writeParameterBlockEntry(parameterName, parameterValue);
             }
         }
 

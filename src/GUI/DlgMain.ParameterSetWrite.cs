@@ -25,7 +25,7 @@ namespace gridmodule_configtool.GUI
             List<string> psList = (List<string>)e.Argument;
 
             List<string> writeErrorInfo = new List<string>();
-            List<_SML_Message> lrMessages = new List<_SML_Message>();
+            List<_SML_Message> blockResponses = new List<_SML_Message>();
 
             // Reset before the loop so that a cancel flag left over from an earlier run does not
             // stop this one at once.
@@ -106,14 +106,14 @@ namespace gridmodule_configtool.GUI
                         {
                             if (result[i].MessageBody[0].GetType() == typeof(GetProcParameterResponse))
                             {
-                                GetProcParameterResponse gppr = (GetProcParameterResponse)result[i].MessageBody[0];
+                                GetProcParameterResponse parameterResponse = (GetProcParameterResponse)result[i].MessageBody[0];
 
-                                foreach (_SML_Tree tree in gppr.ParameterTree.ChildList)
+                                foreach (_SML_Tree tree in parameterResponse.ParameterTree.ChildList)
                                 {
                                     //Check for correct reading:
                                     if (internalError == false)
                                     {
-                                        lrMessages.Clear();
+                                        blockResponses.Clear();
 
                                         // A tree entry with an empty octet string holds no
                                         // response and is skipped.
@@ -139,15 +139,15 @@ namespace gridmodule_configtool.GUI
 
                                             if (internalError == false)
                                             {
-                                                lrMessages = _SML_Message.DeserializeList(setProcXML);
+                                                blockResponses = _SML_Message.DeserializeList(setProcXML);
                                                 //Search for AttentionResponse (Error notification on write)
-                                                for (int j = 0; j < lrMessages.Count; j++)
+                                                for (int j = 0; j < blockResponses.Count; j++)
                                                 {
-                                                    if (lrMessages[j].MessageBody.Count > 0)
+                                                    if (blockResponses[j].MessageBody.Count > 0)
                                                     {
-                                                        if (lrMessages[j].MessageBody[0].GetType() == typeof(AttentionResponse))
+                                                        if (blockResponses[j].MessageBody[0].GetType() == typeof(AttentionResponse))
                                                         {
-                                                            AttentionResponse ar = (AttentionResponse)lrMessages[j].MessageBody[0];
+                                                            AttentionResponse ar = (AttentionResponse)blockResponses[j].MessageBody[0];
                                                             // Both OK attention numbers count as accepted. Every
                                                             // other attention number is recorded as a rejected
                                                             // parameter.
@@ -155,7 +155,7 @@ namespace gridmodule_configtool.GUI
                                                                 && (ar.AttentionNo.Value != Properties.Resources.attentionRes_OK_Delay_OBIS))
                                                             {
                                                                 //Collect occurred parameter issue; each tree entry holds the answers of one block, in block order
-                                                                writeErrorInfo.Add((gppr.ParameterTree.ChildList.IndexOf(tree) + 1).ToString() + "|" + j + "|" + ar.AttentionNo.Value);
+                                                                writeErrorInfo.Add((parameterResponse.ParameterTree.ChildList.IndexOf(tree) + 1).ToString() + "|" + j + "|" + ar.AttentionNo.Value);
                                                             }
                                                         }
                                                     }

@@ -326,13 +326,13 @@ namespace gridmodule_configtool.GUI
                     }
                 }
             }
-            catch (IndexOutOfRangeException whocares)
+            catch (IndexOutOfRangeException ex)
             {
                 // The exception message and full text are appended to the log file, separated by
                 // blank lines, and then the table is used as it is.
                 System.IO.StreamWriter file = System.IO.File.AppendText(Resources.file_log);
-                file.Write(whocares.Message + Environment.NewLine + Environment.NewLine);
-                file.Write(whocares.ToString() + Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                file.Write(ex.Message + Environment.NewLine + Environment.NewLine);
+                file.Write(ex.ToString() + Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
                 file.Flush();
                 file.Close();
             }
@@ -400,14 +400,14 @@ namespace gridmodule_configtool.GUI
                     UInt64 StatusWord = (UInt64)((DataGridView)sender).Rows[e.RowIndex].Cells[e.ColumnIndex].Tag;
 
                     UC_DataGrid UserControl = new UC_DataGrid();
-                    DlgEdit EditFrom = new DlgEdit();
-                    EditFrom.Text = Resources.node_r_StatusWord_Text;
+                    DlgEdit dlg = new DlgEdit();
+                    dlg.Text = Resources.node_r_StatusWord_Text;
                     // Removes the first control of the edit dialog; afterwards the former second
                     // control is at index 0 and receives the close text, and the panel that hosts
                     // the table is at index 1.
-                    EditFrom.Controls.RemoveAt(0);
-                    EditFrom.Controls[0].Text = Resources.dlg_Close;
-                    EditFrom.Controls[1].Controls.Add(UserControl);
+                    dlg.Controls.RemoveAt(0);
+                    dlg.Controls[0].Text = Resources.dlg_Close;
+                    dlg.Controls[1].Controls.Add(UserControl);
                     GroupBox _Group = (GroupBox)UserControl.Controls[0];
                     DataGridView _Table_ = (DataGridView)(_Group.Controls[0]);
                     _Table_.ReadOnly = true;
@@ -497,26 +497,26 @@ namespace gridmodule_configtool.GUI
                     // The minimum sizes fix the computed layout as the smallest size, so the user
                     // can enlarge the dialog but not shrink it below the table.
                     _Group.MinimumSize = _Group.Size;
-                    EditFrom.Controls[1].Height = _Group.Height + 6;
-                    EditFrom.Controls[1].Width = _Group.Width + 6;
-                    EditFrom.Controls[1].MinimumSize = EditFrom.Controls[1].Size;
-                    EditFrom.Height = _Group.Height + MARGIN_HEIGHT;
-                    EditFrom.Width = _Group.Width + MARGIN_WIDTH;
-                    EditFrom.MinimumSize = EditFrom.Size;
+                    dlg.Controls[1].Height = _Group.Height + 6;
+                    dlg.Controls[1].Width = _Group.Width + 6;
+                    dlg.Controls[1].MinimumSize = dlg.Controls[1].Size;
+                    dlg.Height = _Group.Height + MARGIN_HEIGHT;
+                    dlg.Width = _Group.Width + MARGIN_WIDTH;
+                    dlg.MinimumSize = dlg.Size;
 
                     // Only after sizing are the controls anchored on all four sides, so they grow
                     // with the dialog once it is shown.
                     _Table_.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                     _Group.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-                    EditFrom.Controls[1].Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                    dlg.Controls[1].Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                     UserControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 
-                    EditFrom.StartPosition = FormStartPosition.CenterParent;
+                    dlg.StartPosition = FormStartPosition.CenterParent;
                     // ShowDialog blocks until the dialog is closed; StartPosition is reset to
                     // Manual only after that.
-                    EditFrom.ShowDialog();
-                    EditFrom.StartPosition = FormStartPosition.Manual;
-                    EditFrom.Dispose();
+                    dlg.ShowDialog();
+                    dlg.StartPosition = FormStartPosition.Manual;
+                    dlg.Dispose();
                 }
             }
         }
@@ -526,10 +526,10 @@ namespace gridmodule_configtool.GUI
 
         private UInt64 GetUInt64SMLValue(string OBISCode)
         {
-            Value _SML = GetValue(OBISCode);
-            if (_SML != null)
+            Value SMLValue = GetValue(OBISCode);
+            if (SMLValue != null)
             {
-                return _SML.UnsignedValue.Value;
+                return SMLValue.UnsignedValue.Value;
             }
             else
             {
@@ -540,10 +540,10 @@ namespace gridmodule_configtool.GUI
         }
         private Int32 GetIntSMLValue(string OBISCode)
         {
-            Value _SML = GetValue(OBISCode);
-            if (_SML != null)
+            Value SMLValue = GetValue(OBISCode);
+            if (SMLValue != null)
             {
-                return _SML.IntegerValue.Value;
+                return SMLValue.IntegerValue.Value;
             }
             else
             {

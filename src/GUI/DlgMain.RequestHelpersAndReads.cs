@@ -53,7 +53,7 @@ namespace gridmodule_configtool.GUI
         /// </summary>
         private String CheckWriteRequestAnswer(List<_SML_Message> messages)
         {
-            String returnByte = "";
+            String returnValue = "";
 
             foreach (_SML_Message message in messages)
             {
@@ -64,7 +64,7 @@ namespace gridmodule_configtool.GUI
                     if (!ok) return attRes.AttentionNo.Value;
                 }
             }
-            return returnByte;
+            return returnValue;
         }
 
         /// <summary>

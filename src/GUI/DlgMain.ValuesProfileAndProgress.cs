@@ -607,12 +607,12 @@ namespace gridmodule_configtool.GUI
 
                     if (splitContainerConfiguration.InvokeRequired)
                     {
-                        updateProgressDialogDelegate myDialog = new updateProgressDialogDelegate(updateProgressDialog);
+                        updateProgressDialogDelegate updateProgressDialogD = new updateProgressDialogDelegate(updateProgressDialog);
                         // The percentage uses currentProgress - 1, so it stays below 100% until
                         // the worker completes. Example: 3 blocks and currentProgress 2 give
                         // 33.33%. The label is built as "{0:0.##}%" because updateProgressDialog
                         // parses it back to an integer.
-                        Invoke(myDialog, "", "", currentProgress.ToString(), blockCount.ToString(), String.Format("{0:0.##}%", (((double)(100.0 / blockCount)) * (currentProgress - 1))));
+                        Invoke(updateProgressDialogD, "", "", currentProgress.ToString(), blockCount.ToString(), String.Format("{0:0.##}%", (((double)(100.0 / blockCount)) * (currentProgress - 1))));
                     }
                     else
                     {
@@ -621,14 +621,14 @@ namespace gridmodule_configtool.GUI
 
                 }
             }
-            catch (Exception In)
+            catch (Exception ex)
             {
                 e.Result = Properties.Resources.msg_Error_Communication;
                 // Failures are appended to the log file, and the user only sees the result string.
                 // The writer is not in a using block, so an exception here escapes the worker.
                 StreamWriter fileWriter = File.AppendText(Properties.Resources.file_log);
-                fileWriter.Write(In.Message + Environment.NewLine + Environment.NewLine);
-                fileWriter.Write(In.ToString() + Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                fileWriter.Write(ex.Message + Environment.NewLine + Environment.NewLine);
+                fileWriter.Write(ex.ToString() + Environment.NewLine + Environment.NewLine + Environment.NewLine + Environment.NewLine);
                 fileWriter.Flush();
                 fileWriter.Close();
             }

@@ -544,9 +544,9 @@ namespace gridmodule_configtool.SML_Communication
                         }
                     }
 
-                    IPAddress ipAddressB = GetBroadcastAddressOfIP(sourceNetIntf.GetIPProperties().UnicastAddresses.Last());
+                    IPAddress broadcastAddress = GetBroadcastAddressOfIP(sourceNetIntf.GetIPProperties().UnicastAddresses.Last());
  
-                    IPEndPoint endPointBroadcast = new IPEndPoint(ipAddressB, IP_REQUEST_PORT);
+                    IPEndPoint endPointBroadcast = new IPEndPoint(broadcastAddress, IP_REQUEST_PORT);
             
                     StreamWriter sw = File.AppendText(gridmodule_configtool.Properties.Resources.file_log);
                     sw.Write(gridmodule_configtool.Properties.Resources.log_msg_eth_Opened);

@@ -211,24 +211,24 @@ namespace gridmodule_configtool.SML_Communication
         /// </summary>
         public static List<_SML_Message> DeserializeList(string xml)
         {
-            List<string> list1 = new List<string>();
-            List<string> list2 = new List<string>();
-            List<_SML_Message> _messages = new List<_SML_Message>();
-            list1.Add(SMLENDTAG);
+            List<string> separators = new List<string>();
+            List<string> pieces = new List<string>();
+            List<_SML_Message> messages = new List<_SML_Message>();
+            separators.Add(SMLENDTAG);
             // Split drops the separator, so the end tag is put back on each piece before parsing.
-            list2 = xml.Split(list1.ToArray(), System.StringSplitOptions.None).ToList<string>();
-            for (int i = 0; i < list2.Count; i++)
+            pieces = xml.Split(separators.ToArray(), System.StringSplitOptions.None).ToList<string>();
+            for (int i = 0; i < pieces.Count; i++)
             {
-                list2[i] = list2[i] + SMLENDTAG;
-                list2[i] = list2[i].Trim();
+                pieces[i] = pieces[i] + SMLENDTAG;
+                pieces[i] = pieces[i].Trim();
                 // Pieces that do not begin with the bare root tag are skipped, such as the empty
                 // remainder after the last end tag.
-                if (list2[i].StartsWith(SMLSTARTTAG))
+                if (pieces[i].StartsWith(SMLSTARTTAG))
                 {
-                    _messages.Add(Deserialize(list2[i]));
+                    messages.Add(Deserialize(pieces[i]));
                 }
             }
-            return _messages;
+            return messages;
         }
 
         /// <summary>
