@@ -194,12 +194,12 @@ namespace gridmodule_configtool.Utilities
             // instance is kept. The stream is closed either way.
             try
             {
-                XmlSerializer x = new XmlSerializer(typeof(Settings));
-                using (System.IO.FileStream s = new System.IO.FileStream(System.AppDomain.CurrentDomain.BaseDirectory + SETTINGSFILEPATH, System.IO.FileMode.Open))
+                XmlSerializer serializer = new XmlSerializer(typeof(Settings));
+                using (System.IO.FileStream stream = new System.IO.FileStream(System.AppDomain.CurrentDomain.BaseDirectory + SETTINGSFILEPATH, System.IO.FileMode.Open))
                 {
-                    settings = (Settings)x.Deserialize(s);
+                    settings = (Settings)serializer.Deserialize(stream);
 
-                    s.Close();
+                    stream.Close();
                 }
             }
             catch (Exception)
@@ -214,18 +214,16 @@ namespace gridmodule_configtool.Utilities
         {
             try
             {
-                XmlSerializer x = new XmlSerializer(typeof(Settings));
+                XmlSerializer serializer = new XmlSerializer(typeof(Settings));
                 // FileMode.Create truncates an existing file, so a failing Serialize can leave
                 // settings.xml partly written; the exception is caught and discarded.
-                System.IO.FileStream s = new System.IO.FileStream(System.AppDomain.CurrentDomain.BaseDirectory + SETTINGSFILEPATH, System.IO.FileMode.Create);
-                x.Serialize(s, this);
-                s.Close();
+                System.IO.FileStream stream = new System.IO.FileStream(System.AppDomain.CurrentDomain.BaseDirectory + SETTINGSFILEPATH, System.IO.FileMode.Create);
+                serializer.Serialize(stream, this);
+                stream.Close();
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string s = ex.ToString();
-
             }
         }
         #endregion
