@@ -193,11 +193,11 @@ namespace gridmodule_configtool.GUI
                      updateProgressDialogDelegate del = new updateProgressDialogDelegate(updateProgressDialog);
                      // Percentage is of blocks already sent, while the shown counter is current +
                      // 1. Example: 50 PDUs and current 10 shows part 11 with 20%.
-                     this.Invoke(del, new object[] { "", Properties.Resources.progress_fw_Write_Parts, (current + 1).ToString(), PDUList.Count.ToString(), String.Format("{0:0.##}%", ((double)(100.0 / (double)PDUList.Count)) * (double)current) });
+                     this.Invoke(del, new object[] { "", Properties.Resources.progress_fw_Write_Parts, (current + 1).ToString(), PDUList.Count.ToString(), String.Format("{0:0.##}%", (100.0 / PDUList.Count) * current) });
                   }
                   else
                   {
-                     updateProgressDialog("", Properties.Resources.progress_fw_Write_Parts, (current + 1).ToString(), PDUList.Count.ToString(), String.Format("{0:0.##}%", ((double)(100.0 / (double)PDUList.Count)) * (double)current));
+                     updateProgressDialog("", Properties.Resources.progress_fw_Write_Parts, (current + 1).ToString(), PDUList.Count.ToString(), String.Format("{0:0.##}%", (100.0 / PDUList.Count) * current));
                   }
 
                   #endregion

@@ -280,7 +280,7 @@ namespace gridmodule_configtool.GUI
                 UC_SingleSwitch ucSS = new UC_SingleSwitch();
                 DlgEdit dlg_Act_Step1 = new DlgEdit();
 
-                dlg_Act_Step1.Text = Properties.Resources.uc_Activation_fw + " - " + Properties.Resources.uc_Activation_fw_Step + (string)" 1";
+                dlg_Act_Step1.Text = Properties.Resources.uc_Activation_fw + " - " + Properties.Resources.uc_Activation_fw_Step + " 1";
                 // DlgEdit is set up by child index. Index 0 is assumed to be the confirm button
                 // and index 2 the TableLayoutPanel that hosts the user control, so changing the
                 // dialog's control order breaks these casts.
@@ -300,8 +300,8 @@ namespace gridmodule_configtool.GUI
                 dlg_Act_Step1.Controls[2].Height = groupBox1.Height + 6;
                 dlg_Act_Step1.Controls[2].Width = groupBox1.Width + 6;
                 dlg_Act_Step1.Controls[2].MinimumSize = dlg_Act_Step1.Controls[2].Size;
-                dlg_Act_Step1.Height = groupBox1.Height + (int)MARGIN_HEIGHT;
-                dlg_Act_Step1.Width = groupBox1.Width + (int)MARGIN_WIDTH;
+                dlg_Act_Step1.Height = groupBox1.Height + MARGIN_HEIGHT;
+                dlg_Act_Step1.Width = groupBox1.Width + MARGIN_WIDTH;
                 dlg_Act_Step1.MinimumSize = dlg_Act_Step1.Size;
                 // Restore initial anchor values
                 groupBox1.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
@@ -331,8 +331,8 @@ namespace gridmodule_configtool.GUI
                     dlg_Act_Step2.Controls[2].Height = groupBox.Height + 6;
                     dlg_Act_Step2.Controls[2].Width = groupBox.Width + 6;
                     dlg_Act_Step2.Controls[2].MinimumSize = dlg_Act_Step2.Controls[2].Size;
-                    dlg_Act_Step2.Height = groupBox.Height + (int)MARGIN_HEIGHT;
-                    dlg_Act_Step2.Width = groupBox.Width + (int)MARGIN_WIDTH;
+                    dlg_Act_Step2.Height = groupBox.Height + MARGIN_HEIGHT;
+                    dlg_Act_Step2.Width = groupBox.Width + MARGIN_WIDTH;
                     dlg_Act_Step2.MinimumSize = dlg_Act_Step2.Size;
                     // Restore initial anchor values
                     groupBox.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
@@ -362,7 +362,7 @@ namespace gridmodule_configtool.GUI
                             {
                                 try
                                 {
-                                    _DelayTime = (ulong)UInt64.Parse(ucAct.Controls[0].Controls[3].Text);
+                                    _DelayTime = UInt64.Parse(ucAct.Controls[0].Controls[3].Text);
                                     if (_DelayTime >= 0 && _DelayTime <= (ulong)65535)
                                     {
                                         _Accepted = true;
@@ -622,8 +622,8 @@ namespace gridmodule_configtool.GUI
                 dlg.Controls[2].Height = groupBox.Height + 6;
                 dlg.Controls[2].Width = groupBox.Width + 6;
                 dlg.Controls[2].MinimumSize = dlg.Controls[2].Size;
-                dlg.Height = groupBox.Height + (int)MARGIN_HEIGHT;
-                dlg.Width = groupBox.Width + (int)MARGIN_WIDTH;
+                dlg.Height = groupBox.Height + MARGIN_HEIGHT;
+                dlg.Width = groupBox.Width + MARGIN_WIDTH;
                 dlg.MinimumSize = dlg.Size;
                 // Restore initial anchor values
                 groupBox.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
@@ -659,7 +659,7 @@ namespace gridmodule_configtool.GUI
                         {
                             try
                             {
-                                _DelayTime = (ulong)UInt64.Parse(ucAct.Controls[0].Controls[3].Text);
+                                _DelayTime = UInt64.Parse(ucAct.Controls[0].Controls[3].Text);
                                 if(_DelayTime >= 0 && _DelayTime <= (ulong)65535)
                                 {
                                     _Accepted = true;

@@ -100,7 +100,7 @@ namespace gridmodule_configtool.GUI
         private void Read_pq_PhaseFailures()
         {
             List<_SML_Message> GetPQRequest = _SML_Message.Build_GetProcParameterRequest(Resources.node_r_pq_PhaseFailures_OBIS);
-            GetProcParameterResponse GetPQResponse = (GetProcParameterResponse)ReadProcParameter(GetPQRequest);
+            GetProcParameterResponse GetPQResponse = ReadProcParameter(GetPQRequest);
 
             // As with the overcurrent thresholds, a failed read adds no table and raises an
             // exception.
@@ -484,8 +484,8 @@ namespace gridmodule_configtool.GUI
 
                     // The anchors are set to top-left first so that the explicit sizes below fix
                     // the layout without being stretched by the parent.
-                    _Table_.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left);
-                    _Group.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left);
+                    _Table_.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+                    _Group.Anchor = AnchorStyles.Top | AnchorStyles.Left;
 
                     _Table_.Height = 444;
                     // Table width is the sum of all column widths plus the row header width plus

@@ -239,7 +239,7 @@ namespace gridmodule_configtool.GUI
             myUC.Width = this.splitContainerConfiguration.Panel2.Width;
             myUC.Height = this.splitContainerConfiguration.Panel2.Height - 30;
             myUC.Top = 30;
-            myUC.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right)));
+            myUC.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             //Button MDP Export
             Button exportButton = new Button();
             exportButton.Text = Properties.Resources.mdp_Export;
@@ -376,7 +376,7 @@ namespace gridmodule_configtool.GUI
             myUC.Width = this.splitContainerConfiguration.Panel2.Width;
             myUC.Height = this.splitContainerConfiguration.Panel2.Height - 30;
             myUC.Top = 30;
-            myUC.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right)));
+            myUC.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 
             Button exportButton = new Button();
             exportButton.Text = Properties.Resources.mdp_Export;
@@ -612,11 +612,11 @@ namespace gridmodule_configtool.GUI
                         // the worker completes. Example: 3 blocks and currentProgress 2 give
                         // 33.33%. The label is built as "{0:0.##}%" because updateProgressDialog
                         // parses it back to an integer.
-                        Invoke(updateProgressDialogD, "", "", currentProgress.ToString(), blockCount.ToString(), String.Format("{0:0.##}%", (((double)(100.0 / blockCount)) * (currentProgress - 1))));
+                        Invoke(updateProgressDialogD, "", "", currentProgress.ToString(), blockCount.ToString(), String.Format("{0:0.##}%", (100.0 / blockCount) * (currentProgress - 1)));
                     }
                     else
                     {
-                        updateProgressDialog("", "", currentProgress.ToString(), blockCount.ToString(), String.Format("{0:0.##}%", (((double)(100.0 / blockCount)) * (currentProgress - 1))));
+                        updateProgressDialog("", "", currentProgress.ToString(), blockCount.ToString(), String.Format("{0:0.##}%", (100.0 / blockCount) * (currentProgress - 1)));
                     }
 
                 }

@@ -77,7 +77,7 @@ namespace gridmodule_configtool.SML_Communication
                     // opens a new message. Any other chunk, a short one or the end sequence alone
                     // among them, continues the previous one, so the first chunk must start with
                     // this sequence or the index below is -1 and throws.
-                    if (resultBytes.Length > 4 && resultBytes[0] == (byte)0x1B && resultBytes[1] == (byte)0x1B && resultBytes[2] == (byte)0x1B && resultBytes[3] == (byte)0x1B && resultBytes[4] == (byte)0x01)
+                    if (resultBytes.Length > 4 && resultBytes[0] == 0x1B && resultBytes[1] == 0x1B && resultBytes[2] == 0x1B && resultBytes[3] == 0x1B && resultBytes[4] == 0x01)
                     {
                       // Received bytes go back to hex text, the form PDUToXML expects.
                       recievedMessagePDUs.Add(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
@@ -132,7 +132,7 @@ namespace gridmodule_configtool.SML_Communication
             {
                 // As in the normal path, only the start sequence opens a new message; a chunk under
                 // five bytes continues the previous one.
-                if (resultBytes.Length > 4 && resultBytes[0] == (byte)0x1B && resultBytes[1] == (byte)0x1B && resultBytes[2] == (byte)0x1B && resultBytes[3] == (byte)0x1B && resultBytes[4] == (byte)0x01)
+                if (resultBytes.Length > 4 && resultBytes[0] == 0x1B && resultBytes[1] == 0x1B && resultBytes[2] == 0x1B && resultBytes[3] == 0x1B && resultBytes[4] == 0x01)
                 {
                     recievedMessagePDUs.Add(System.Text.Encoding.ASCII.GetString(SecureASCII(resultBytes.ToList()).ToArray()));
                 }
@@ -655,8 +655,8 @@ namespace gridmodule_configtool.SML_Communication
         /// </summary>
         public static List<byte> SecureASCII(byte transparent)
         {
-            byte lowerNibble = (byte)(transparent & (byte)15); //15 = 00001111
-            byte upperNibble = (byte)((transparent & (byte)240) >> 4); //240 = 11110000
+            byte lowerNibble = (byte)(transparent & 15); //15 = 00001111
+            byte upperNibble = (byte)((transparent & 240) >> 4); //240 = 11110000
 
             List<byte> secureASCII = new List<byte>(new byte[] { SecureASCIINibble(upperNibble), SecureASCIINibble(lowerNibble) } );
 
