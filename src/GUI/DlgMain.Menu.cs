@@ -363,7 +363,7 @@ namespace gridmodule_configtool.GUI
                                 try
                                 {
                                     _DelayTime = UInt64.Parse(ucAct.Controls[0].Controls[3].Text);
-                                    if (_DelayTime >= 0 && _DelayTime <= (ulong)65535)
+                                    if (_DelayTime >= FW_ACTIVATIONTIME_MIN && _DelayTime <= FW_ACTIVATIONTIME_MAX)
                                     {
                                         _Accepted = true;
                                     }
@@ -374,7 +374,7 @@ namespace gridmodule_configtool.GUI
                                 }
                                 catch (Exception)
                                 {
-                                    MessageBox.Show(string.Format(Properties.Resources.msg_Boundaries_SingleValue, new object[] { (ulong)65535, 0 }), Properties.Resources.msg_Attention, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                    MessageBox.Show(string.Format(Properties.Resources.msg_Boundaries_SingleValue, new object[] { (ulong)FW_ACTIVATIONTIME_MAX, FW_ACTIVATIONTIME_MIN }), Properties.Resources.msg_Attention, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 }
                             }
                             if (!_Accepted)
@@ -660,7 +660,7 @@ namespace gridmodule_configtool.GUI
                             try
                             {
                                 _DelayTime = UInt64.Parse(ucAct.Controls[0].Controls[3].Text);
-                                if(_DelayTime >= 0 && _DelayTime <= (ulong)65535)
+                                if(_DelayTime >= PS_ACTIVATIONTIME_MIN && _DelayTime <= PS_ACTIVATIONTIME_MAX)
                                 {
                                     _Accepted = true;
                                 }
@@ -671,7 +671,7 @@ namespace gridmodule_configtool.GUI
                             }
                             catch(Exception)
                             {
-                                MessageBox.Show(string.Format(Properties.Resources.msg_Boundaries_SingleValue, new object[] { (ulong)65535, 0 }), Properties.Resources.msg_Attention, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                MessageBox.Show(string.Format(Properties.Resources.msg_Boundaries_SingleValue, new object[] { (ulong)PS_ACTIVATIONTIME_MAX, PS_ACTIVATIONTIME_MIN }), Properties.Resources.msg_Attention, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             }
                         }
                         if (!_Accepted)

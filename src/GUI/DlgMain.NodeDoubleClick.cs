@@ -1083,7 +1083,7 @@ namespace gridmodule_configtool.GUI
                                 if (((RadioButton)uc_gb.Controls[11]).Checked || ((RadioButton)uc_gb.Controls[10]).Checked || ((RadioButton)uc_gb.Controls[9]).Checked)
                                 {
                                     // Get the oldest entry in MDP
-                                    sndMsg = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, 0, 0);
+                                    sndMsg = _SML_Message.Build_GetProfilePackRequest(Properties.Resources.node_r_p_MDP_OBIS, SECINDEX_MIN, SECINDEX_MIN);
                                     responses = Communication.SendReceiveSMLMessage(sndMsg);
                                     bool responseAvailable = false;
 
@@ -1131,7 +1131,7 @@ namespace gridmodule_configtool.GUI
                                         // This clamps the start at 0 so the request never carries
                                         // a negative seconds index when the device holds less than
                                         // a day of data.
-                                        if (startSecIdx < 0) startSecIdx = 0;
+                                        if (startSecIdx < SECINDEX_MIN) startSecIdx = SECINDEX_MIN;
                                     }
                                 }
                                 else if (((RadioButton)uc_gb.Controls[9]).Checked) // Last week
@@ -1141,7 +1141,7 @@ namespace gridmodule_configtool.GUI
                                     if (startSecIdx < stopSecIdx - 7 * 24 * 60 * 60) // 1 week
                                     {
                                         startSecIdx = stopSecIdx - 7 * 24 * 60 * 60;
-                                        if (startSecIdx < 0) startSecIdx = 0;
+                                        if (startSecIdx < SECINDEX_MIN) startSecIdx = SECINDEX_MIN;
                                     }
                                 }
                                 else if (((RadioButton)uc_gb.Controls[8]).Checked) // All entries
@@ -1153,8 +1153,8 @@ namespace gridmodule_configtool.GUI
                                 }
                                 else if (((RadioButton)uc_gb.Controls[7]).Checked) // Deleted 
                                 {
-                                    startSecIdx = 0; // minimum possible seconds index, timestamps meaningless, deleted log entries will be marked by this lowest possible index
-                                    stopSecIdx = 0;
+                                    startSecIdx = SECINDEX_MIN; // minimum possible seconds index, timestamps meaningless, deleted log entries will be marked by this lowest possible index
+                                    stopSecIdx = SECINDEX_MIN;
                                 }
                                 else if (((RadioButton)uc_gb.Controls[6]).Checked) // Specific time
                                 {
@@ -1295,7 +1295,7 @@ namespace gridmodule_configtool.GUI
                                     // The capture period is accepted only between 1 and 3600.
                                     // Parse failures and out-of-range values both reach the same
                                     // message through the catch.
-                                    if (capturePeriod >= 1 && capturePeriod <= 3600)
+                                    if (capturePeriod >= MDP_CAPTUREPERIOD_MIN && capturePeriod <= MDP_CAPTUREPERIOD_MAX)
                                     {
                                         ok = true;
                                     }
@@ -1306,7 +1306,7 @@ namespace gridmodule_configtool.GUI
                                 }
                                 catch (Exception)
                                 {
-                                    MessageBox.Show(String.Format(Properties.Resources.msg_Boundaries_SingleValue, MDP_CAPTUREPERIOD_MAX, 1),
+                                    MessageBox.Show(String.Format(Properties.Resources.msg_Boundaries_SingleValue, MDP_CAPTUREPERIOD_MAX, MDP_CAPTUREPERIOD_MIN),
                                         Properties.Resources.msg_Attention,
                                         MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                 }
@@ -1526,10 +1526,10 @@ namespace gridmodule_configtool.GUI
                         {
                             // Transfering to the safe array
                             List<UInt64> val = new List<UInt64>() { 0, 0, 0, 0 };
-                            List<int> lowerbounds = new List<int>() { 0, 0, 1 };
+                            List<int> lowerbounds = new List<int>() { FIM_SOFTSTART_DELAY_MIN, FIM_SOFTSTART_DELAY_MIN, FIM_SOFTSTART_NUMPHASES_MIN };
                             // Both delays are limited to the 16-bit range 0-65535, and the phase
                             // count to 1-3.
-                            List<int> upperbounds = new List<int>() { 65535, 65535, 3 };
+                            List<int> upperbounds = new List<int>() { FIM_SOFTSTART_DELAY_MAX, FIM_SOFTSTART_DELAY_MAX, FIM_SOFTSTART_NUMPHASES_MAX };
                             List<string> object_names = new List<string>() { Properties.Resources.node_r_fim_Softstart_FixedDelay_OBIS, Properties.Resources.node_r_fim_Softstart_RandomDelay_OBIS, Properties.Resources.node_r_fim_Softstart_StartConditionNumPhases_OBIS, Properties.Resources.node_r_fim_Softstart_StartConditionVoltageLevel_OBIS };
                             bool ok = false;
                             while (!ok)
@@ -1697,8 +1697,8 @@ namespace gridmodule_configtool.GUI
                             {
                                 // Transfering to the safe array
                                 List<UInt64> val = new List<UInt64>() { 0, 0, 0, 0 };
-                                List<int> lowerbounds = new List<int>() { 0, 0, 0, 0 };
-                                List<int> upperbounds = new List<int>() { 3, 2, 3, 2 };
+                                List<int> lowerbounds = new List<int>() { EEG_APL_MIN, EEG_RPC_MIN, EEG_APL_MIN, EEG_RPC_MIN };
+                                List<int> upperbounds = new List<int>() { EEG_APL_MAX, EEG_RPC_MAX, EEG_APL_MAX, EEG_RPC_MAX };
                                 List<string> object_names = new List<string>() { Properties.Resources.node_r_fim_EEG_APLDefault_OBIS, Properties.Resources.node_r_fim_EEG_RPCDefault_OBIS, Properties.Resources.node_r_fim_EEG_SoftstartFirstAPL_OBIS, Properties.Resources.node_r_fim_EEG_SoftstartRPC_OBIS };
                                 bool ok = false;
                                 while (!ok)
@@ -2090,7 +2090,7 @@ namespace gridmodule_configtool.GUI
                                 {
                                     val = UInt64.Parse(tb.Text);
                                     // The debounce time is accepted only between 1 and 120.
-                                    if (val >= 1 && val <= 120)
+                                    if (val >= FIM_DEBOUNCETIME_MIN && val <= FIM_DEBOUNCETIME_MAX)
                                     {
                                         ok = true;
                                     }
@@ -2101,7 +2101,7 @@ namespace gridmodule_configtool.GUI
                                 }
                                 catch (Exception)
                                 {
-                                    MessageBox.Show(String.Format(Properties.Resources.msg_Boundaries_SingleValue, 120, 1),
+                                    MessageBox.Show(String.Format(Properties.Resources.msg_Boundaries_SingleValue, FIM_DEBOUNCETIME_MAX, FIM_DEBOUNCETIME_MIN),
                                         Properties.Resources.msg_Attention,
                                         MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                 }
@@ -2190,7 +2190,7 @@ namespace gridmodule_configtool.GUI
                                 }
                                 catch (Exception)
                                 {
-                                    MessageBox.Show(String.Format(Properties.Resources.msg_Boundaries_SingleValue, FIM_TIMEOUTBRIDGINGMODE_MAX, 0),
+                                    MessageBox.Show(String.Format(Properties.Resources.msg_Boundaries_SingleValue, FIM_TIMEOUTBRIDGINGMODE_MAX, FIM_TIMEOUTBRIDGINGMODE_MIN),
                                         Properties.Resources.msg_Attention,
                                         MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                 }
@@ -2319,8 +2319,8 @@ namespace gridmodule_configtool.GUI
                             // Transfering to the safe array
                             List<int> val = new List<int>() { 0, 0, 0, 0, 0 };
                             List<UInt64> timeValues = new List<UInt64>() { 0, 0, 0, 0 };
-                            List<int> lowerbounds = new List<int>() { 0, 0, -20, -20, PQ_SETTINGS_THRESHPHASEFAILURE_MIN, 1, 1, 1, 1 };
-                            List<int> upperbounds = new List<int>() { 20, 20, 0, 0, PQ_SETTINGS_THRESHPHASEFAILURE_MAX, 120, 120, 120, PQ_SETTINGS_TIMETHRESHPHASEFAILURE_MAX };
+                            List<int> lowerbounds = new List<int>() { PQ_SETTINGS_THRESHCRITOVERVOLTAGE_MIN, PQ_SETTINGS_THRESHOVERVOLTAGE_MIN, PQ_SETTINGS_THRESHUNDERVOLTAGE_MIN, PQ_SETTINGS_THRESHCRITUNDERVOLTAGE_MIN, PQ_SETTINGS_THRESHPHASEFAILURE_MIN, PQ_SETTINGS_TIMETHRESHCRITOVERUNDERVOLTAGE_MIN, PQ_SETTINGS_TIMETHRESHOVERUNDERVOLTAGE_MIN, PQ_SETTINGS_TIMETHRESHNOMINALVOLTAGE_MIN, PQ_SETTINGS_TIMETHRESHPHASEFAILURE_MIN };
+                            List<int> upperbounds = new List<int>() { PQ_SETTINGS_THRESHCRITOVERVOLTAGE_MAX, PQ_SETTINGS_THRESHOVERVOLTAGE_MAX, PQ_SETTINGS_THRESHUNDERVOLTAGE_MAX, PQ_SETTINGS_THRESHCRITUNDERVOLTAGE_MAX, PQ_SETTINGS_THRESHPHASEFAILURE_MAX, PQ_SETTINGS_TIMETHRESHCRITOVERUNDERVOLTAGE_MAX, PQ_SETTINGS_TIMETHRESHOVERUNDERVOLTAGE_MAX, PQ_SETTINGS_TIMETHRESHNOMINALVOLTAGE_MAX, PQ_SETTINGS_TIMETHRESHPHASEFAILURE_MAX };
                             List<string> object_names = new List<string>() { Properties.Resources.node_w_pq_Settings_ThreshCritOvervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshOvervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshCritUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_ThreshPhaseFailure_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshCritOverUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshOverUndervoltage_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshNominalVoltage_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshPhaseFailure_OBIS };
                             bool ok = false;
                             while (!ok)
@@ -2399,8 +2399,8 @@ namespace gridmodule_configtool.GUI
                                             object_names[index],
                                             val[index],
                                             object_names[index],
-                                            0,
-                                            56);
+                                            PQ_SETTINGS_THRESHVOLTAGES_SCALER,
+                                            PQ_SETTINGS_THRESHVOLTAGES_SMLUNIT);
                                         writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
                                     else
@@ -2527,8 +2527,8 @@ namespace gridmodule_configtool.GUI
                             UInt64 timeValue = 0;
                             // Each lower limit lies between -180 and 0 and each upper limit
                             // between 0 and 180, alternating. The time threshold is 1-120.
-                            List<int> lowerbounds = new List<int>() { -180, 0, -180, 0, -180, 0, 1 };
-                            List<int> upperbounds = new List<int>() { 0, 180, 0, 180, 0, 180, 120 };
+                            List<int> lowerbounds = new List<int>() { PQ_SETTINGS_THRESHPHASEANGLEIL1UL1_LOWERLIMIT_MIN, PQ_SETTINGS_THRESHPHASEANGLEIL1UL1_UPPERLIMIT_MIN, PQ_SETTINGS_THRESHPHASEANGLEIL2UL2_LOWERLIMIT_MIN, PQ_SETTINGS_THRESHPHASEANGLEIL2UL2_UPPERLIMIT_MIN, PQ_SETTINGS_THRESHPHASEANGLEIL3UL3_LOWERLIMIT_MIN, PQ_SETTINGS_THRESHPHASEANGLEIL3UL3_UPPERLIMIT_MIN, PQ_SETTINGS_TIMETHRESHPHASEANGLE_MIN };
+                            List<int> upperbounds = new List<int>() { PQ_SETTINGS_THRESHPHASEANGLEIL1UL1_LOWERLIMIT_MAX, PQ_SETTINGS_THRESHPHASEANGLEIL1UL1_UPPERLIMIT_MAX, PQ_SETTINGS_THRESHPHASEANGLEIL2UL2_LOWERLIMIT_MAX, PQ_SETTINGS_THRESHPHASEANGLEIL2UL2_UPPERLIMIT_MAX, PQ_SETTINGS_THRESHPHASEANGLEIL3UL3_LOWERLIMIT_MAX, PQ_SETTINGS_THRESHPHASEANGLEIL3UL3_UPPERLIMIT_MAX, PQ_SETTINGS_TIMETHRESHPHASEANGLE_MAX };
                             List<string> object_names = new List<string>() { Properties.Resources.node_w_pq_Settings_ThreshPhaseAngleIL1UL1_LowerLimit_OBIS, Properties.Resources.node_w_pq_Settings_ThreshPhaseAngleIL1UL1_UpperLimit_OBIS, Properties.Resources.node_w_pq_Settings_ThreshPhaseAngleIL2UL2_LowerLimit_OBIS, Properties.Resources.node_w_pq_Settings_ThreshPhaseAngleIL2UL2_UpperLimit_OBIS, Properties.Resources.node_w_pq_Settings_ThreshPhaseAngleIL3UL3_LowerLimit_OBIS, Properties.Resources.node_w_pq_Settings_ThreshPhaseAngleIL3UL3_UpperLimit_OBIS, Properties.Resources.node_w_pq_Settings_TimeThreshPhaseAngle_OBIS };
                             bool ok = false;
                             while (!ok)
@@ -2598,8 +2598,8 @@ namespace gridmodule_configtool.GUI
                                             object_names[index],
                                             val[index],
                                             object_names[index],
-                                            0,
-                                            8);
+                                            PQ_SETTINGS_THRESHPHASEANGLES_SCALER,
+                                            PQ_SETTINGS_THRESHPHASEANGLES_SMLUNIT);
                                         writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
                                     else
@@ -2716,10 +2716,10 @@ namespace gridmodule_configtool.GUI
                             // Transfering to the safe array
                             List<UInt64> val = new List<UInt64>() { 0, 0, 0, 0 };
                             UInt64 timeValue = 0;
-                            List<int> lowerbounds = new List<int>() { 0, 0, 0, 0, 1 };
+                            List<int> lowerbounds = new List<int>() { PQ_SETTINGS_THRESHOVERCURRENT_L1_MIN, PQ_SETTINGS_THRESHOVERCURRENT_L2_MIN, PQ_SETTINGS_THRESHOVERCURRENT_L3_MIN, PQ_SETTINGS_THRESHOVERCURRENT_N_MIN, PQ_SETTINGS_TIMETHRESHOVERCURRENT_MIN };
                             // Each current threshold is accepted from 0 to 100; the time threshold
                             // from 1 to 120.
-                            List<int> upperbounds = new List<int>() { 100, 100, 100, 100, 120 };
+                            List<int> upperbounds = new List<int>() { PQ_SETTINGS_THRESHOVERCURRENT_L1_MAX, PQ_SETTINGS_THRESHOVERCURRENT_L2_MAX, PQ_SETTINGS_THRESHOVERCURRENT_L3_MAX, PQ_SETTINGS_THRESHOVERCURRENT_N_MAX, PQ_SETTINGS_TIMETHRESHOVERCURRENT_MAX };
                             List<string> object_names = new List<string>() { Properties.Resources.node_w_pq_ThreshOvercurrent_L1_OBIS, Properties.Resources.node_w_pq_ThreshOvercurrent_L2_OBIS, Properties.Resources.node_w_pq_ThreshOvercurrent_L3_OBIS, Properties.Resources.node_w_pq_ThreshOvercurrent_N_OBIS, Properties.Resources.node_w_pq_TimeThreshOvercurrent_OBIS };
                             bool ok = false;
                             while (!ok)
@@ -2789,8 +2789,8 @@ namespace gridmodule_configtool.GUI
                                             object_names[index],
                                             val[index],
                                             object_names[index],
-                                            0,
-                                            56);
+                                            PQ_SETTINGS_THRESHCURRENTS_SCALER,
+                                            PQ_SETTINGS_THRESHCURRENTS_SMLUNIT);
                                         writeSucceeded[index] = SendWriteRequest(message) == "";
                                     }
                                     else

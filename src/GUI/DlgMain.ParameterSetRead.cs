@@ -245,7 +245,7 @@ namespace gridmodule_configtool.GUI
                 {
                
                     ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshOvervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
-                        Properties.Resources.node_w_pq_Settings_ThreshOvervoltage_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_Settings_ThreshOvervoltage_OBIS, PQ_SETTINGS_THRESHVOLTAGES_SCALER, PQ_SETTINGS_THRESHVOLTAGES_SMLUNIT);
                 }
                 else
                 {
@@ -257,7 +257,7 @@ namespace gridmodule_configtool.GUI
                 {
 
                     ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshCritOvervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
-                        Properties.Resources.node_w_pq_Settings_ThreshCritOvervoltage_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_Settings_ThreshCritOvervoltage_OBIS, PQ_SETTINGS_THRESHVOLTAGES_SCALER, PQ_SETTINGS_THRESHVOLTAGES_SMLUNIT);
                 }
                 else
                 {
@@ -268,7 +268,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
                     ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshUndervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
-                        Properties.Resources.node_w_pq_Settings_ThreshUndervoltage_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_Settings_ThreshUndervoltage_OBIS, PQ_SETTINGS_THRESHVOLTAGES_SCALER, PQ_SETTINGS_THRESHVOLTAGES_SMLUNIT);
                 }
                 else
                 {
@@ -279,7 +279,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
                     ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshCritUndervoltage, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
-                        Properties.Resources.node_w_pq_Settings_ThreshCritUndervoltage_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_Settings_ThreshCritUndervoltage_OBIS, PQ_SETTINGS_THRESHVOLTAGES_SCALER, PQ_SETTINGS_THRESHVOLTAGES_SMLUNIT);
                 }
                 else
                 {
@@ -291,7 +291,7 @@ namespace gridmodule_configtool.GUI
                 {
                     // negative integer
                     ReadIntChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Settings_ThreshPhaseFailure, Properties.Resources.node_r_pq_SettingsCurrentQuality_OBIS,
-                        Properties.Resources.node_w_pq_Settings_ThreshPhaseFailure_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_Settings_ThreshPhaseFailure_OBIS, PQ_SETTINGS_THRESHVOLTAGES_SCALER, PQ_SETTINGS_THRESHVOLTAGES_SMLUNIT);
                 }
                 else
                 {
@@ -425,7 +425,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
                     ReadUInt64SMLPeriodChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Overcurrent_ThreshL1, Properties.Resources.node_r_pq_ThreshOvercurrents_OBIS,
-                        Properties.Resources.node_w_pq_ThreshOvercurrent_L1_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_ThreshOvercurrent_L1_OBIS, PQ_SETTINGS_THRESHCURRENTS_SCALER, PQ_SETTINGS_THRESHCURRENTS_SMLUNIT);
                 }
                 else
                 {
@@ -436,7 +436,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
                     ReadUInt64SMLPeriodChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Overcurrent_ThreshL2, Properties.Resources.node_r_pq_ThreshOvercurrents_OBIS,
-                        Properties.Resources.node_w_pq_ThreshOvercurrent_L2_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_ThreshOvercurrent_L2_OBIS, PQ_SETTINGS_THRESHCURRENTS_SCALER, PQ_SETTINGS_THRESHCURRENTS_SMLUNIT);
                 }
                 else
                 {
@@ -447,7 +447,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
                     ReadUInt64SMLPeriodChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Overcurrent_ThreshL3, Properties.Resources.node_r_pq_ThreshOvercurrents_OBIS,
-                        Properties.Resources.node_w_pq_ThreshOvercurrent_L3_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_ThreshOvercurrent_L3_OBIS, PQ_SETTINGS_THRESHCURRENTS_SCALER, PQ_SETTINGS_THRESHCURRENTS_SMLUNIT);
                 }
                 else
                 {
@@ -458,7 +458,7 @@ namespace gridmodule_configtool.GUI
                 if (!CanceledByUser)
                 {
                     ReadUInt64SMLPeriodChildParameter(SML, PARAMETERSET_COUNT_BLOCK2, Properties.Resources.uc_pq_Overcurrent_ThreshN, Properties.Resources.node_r_pq_ThreshOvercurrents_OBIS,
-                        Properties.Resources.node_w_pq_ThreshOvercurrent_N_OBIS, 0, 56);
+                        Properties.Resources.node_w_pq_ThreshOvercurrent_N_OBIS, PQ_SETTINGS_THRESHCURRENTS_SCALER, PQ_SETTINGS_THRESHCURRENTS_SMLUNIT);
                 }
                 else
                 {
@@ -513,9 +513,7 @@ namespace gridmodule_configtool.GUI
 
                 if (!CanceledByUser)
                 {
-                    // The block count is passed as the literal 3 here, whereas the first two
-                    // blocks use named constants.
-                    ReadUInt64Parameter(SML, 3, Properties.Resources.node_w_fim_TimeoutBridgingMode_Text,
+                    ReadUInt64Parameter(SML, PARAMETERSET_COUNT_BLOCK3, Properties.Resources.node_w_fim_TimeoutBridgingMode_Text,
                         Properties.Resources.node_r_fim_TimeoutBridgingMode_OBIS);
                 }
                 else
@@ -526,7 +524,7 @@ namespace gridmodule_configtool.GUI
 
                 if (!CanceledByUser)
                 {
-                    ReadUInt64Parameter(SML, 3, Properties.Resources.node_w_p_MDPCapturePeriod_Text,
+                    ReadUInt64Parameter(SML, PARAMETERSET_COUNT_BLOCK3, Properties.Resources.node_w_p_MDPCapturePeriod_Text,
                         Properties.Resources.node_r_p_MDPCapturePeriod_OBIS);
                 }
                 else
@@ -537,7 +535,7 @@ namespace gridmodule_configtool.GUI
 
                 if (!CanceledByUser)
                 {
-                    ReadUInt64Parameter(SML, 3, Properties.Resources.node_r_fim_DebounceTimeInputSignal_Text,
+                    ReadUInt64Parameter(SML, PARAMETERSET_COUNT_BLOCK3, Properties.Resources.node_r_fim_DebounceTimeInputSignal_Text,
                         Properties.Resources.node_r_fim_DebounceTimeInputSignal_OBIS);
                 }
                 else
@@ -610,8 +608,8 @@ namespace gridmodule_configtool.GUI
             obisCodesPhaseAngles.Add(parameterChildOBISCode);
             // The scaler is always 0 and the unit code always 8 for every phase angle. The
             // combined request built by the caller takes these lists index by index.
-            scalers.Add(0);
-            SMLUnits.Add(8);
+            scalers.Add(PQ_SETTINGS_THRESHPHASEANGLES_SCALER);
+            SMLUnits.Add(PQ_SETTINGS_THRESHPHASEANGLES_SMLUNIT);
 
             if (splitContainerConfiguration.InvokeRequired)
             {

@@ -253,23 +253,23 @@ namespace gridmodule_configtool.GUI
         /// <param name="block">Block of the parameterset currently read</param>
         private void updatePSReadProgress(string progressText, int block)
         {
-            // Block values other than 11, 21 and 3 leave the displayed count at 0.
+            // Block values other than the three block counts leave the displayed count at 0.
             int psCount = 0;
 
             switch (block)
             {
-                case 11:
+                case PARAMETERSET_COUNT_BLOCK1:
                     // The count is 1-based within the whole parameter set. Block 1 starts at 1.
                     psCount = PSReadCounterBlockwise + 1;
                     break;
 
-                case 21:
-                    // Block 21 is offset by the size of block 1, so its first entry shows as
+                case PARAMETERSET_COUNT_BLOCK2:
+                    // Block 2 is offset by the size of block 1, so its first entry shows as
                     // PARAMETERSET_COUNT_BLOCK1 + 1.
                     psCount = PSReadCounterBlockwise + 1 + PARAMETERSET_COUNT_BLOCK1;
                     break;
 
-                case 3:
+                case PARAMETERSET_COUNT_BLOCK3:
                     // Block 3 is offset by the sizes of blocks 1 and 2 together.
                     psCount = PSReadCounterBlockwise + 1 + PARAMETERSET_COUNT_BLOCK1 + PARAMETERSET_COUNT_BLOCK2;
                     break;
@@ -279,7 +279,7 @@ namespace gridmodule_configtool.GUI
             {
                 updateProgressDialogDelegate d = new updateProgressDialogDelegate(updateProgressDialog);
                 // The percentage uses the overall counter before it is incremented. Example: with
-                // 40 entries in total, the first call shows 0% and the eleventh shows 25%.
+                // 35 entries in total, the first call shows 0% and the eighth shows 20%.
                 Invoke(d, new object[] { "", progressText, psCount.ToString(), DlgMain.PARAMETERSET_COUNT_ALL.ToString(),
                 string.Format("{0:0.##}%", (100d / DlgMain.PARAMETERSET_COUNT_ALL) * PSReadCounter) });
             }

@@ -417,9 +417,7 @@ namespace gridmodule_configtool.GUI
                     _Table_.Columns.Add(new DataGridViewTextBoxColumn());
 
                     _Table_.Columns[0].Name = Resources.tbl_StatusWord_Bit;
-                    // The bit column width comes from the constant
-                    // PQ_SETTINGS_THRESHPHASEFAILURE_MIN.
-                    _Table_.Columns[0].Width = PQ_SETTINGS_THRESHPHASEFAILURE_MIN;
+                    _Table_.Columns[0].Width = 50;
                     _Table_.Columns[1].Name = Resources.uc_pq_FieldName;
                     _Table_.Columns[1].Width = 200;
                     _Table_.Columns[2].Name = Resources.tbl_Value;
@@ -478,9 +476,8 @@ namespace gridmodule_configtool.GUI
                     SetTableValue(StatusWord, _Table_, 32, 39, Resources.tbl_Input_3, Resources.tbl_On, Resources.tbl_Off);
                     SetTableValue(StatusWord, _Table_, 33, 40, Resources.tbl_Input_4, Resources.tbl_On, Resources.tbl_Off);
                     SetTableValue(StatusWord, _Table_, 34, 41, Resources.tbl_Input_5, Resources.tbl_On, Resources.tbl_Off);
-                    // Covers the unused upper bits 42 to 63 in one row; the row index comes from
-                    // PARAMETERSET_COUNT_ALL and must be the row after index 34.
-                    SetTableEmptyRange(_Table_, PARAMETERSET_COUNT_ALL, 42, 63);
+                    // Covers the unused upper bits 42 to 63 in one row, the row after index 34.
+                    SetTableEmptyRange(_Table_, 35, 42, 63);
 
                     // The anchors are set to top-left first so that the explicit sizes below fix
                     // the layout without being stretched by the parent.
@@ -493,7 +490,7 @@ namespace gridmodule_configtool.GUI
                     _Table_.Width = _Table_.Columns.GetColumnsWidth(DataGridViewElementStates.None) + _Table_.RowHeadersWidth + 19;
                     // The group box adds 12 pixels of width and 25 pixels of height around the
                     // table.
-                    _Group.Size = new Size(_Table_.Width + 12, _Table_.Height + 25);
+                    _Group.Size = new Size(_Table_.Width + MARGIN_DATAGRID_FREE, _Table_.Height + MARGIN_GROUPBOX_TOP);
                     // The minimum sizes fix the computed layout as the smallest size, so the user
                     // can enlarge the dialog but not shrink it below the table.
                     _Group.MinimumSize = _Group.Size;

@@ -204,14 +204,14 @@ namespace gridmodule_configtool.SML_Communication
                     byte[] singleByte = new byte[1];
 
                     // Waits before the first read so the device can start answering: the given time,
-                    // or 5000 ms for -1.
+                    // or the serial default response time (5000 ms) for -1.
                     if (timeout != -1)
                     {
                         Thread.Sleep(timeout);
                     }
                     else
                     {
-                        Thread.Sleep(5000);
+                        Thread.Sleep(gridmodule_configtool.Utilities.Settings.DefaultResponseTime_COM);
                     }
 
                     int i = 0;
@@ -264,7 +264,7 @@ namespace gridmodule_configtool.SML_Communication
                                 // Pause before retrying, with the same length as the initial wait.
                                 if (timeout == -1)
                                 {
-                                    Thread.Sleep(5000);
+                                    Thread.Sleep(gridmodule_configtool.Utilities.Settings.DefaultResponseTime_COM);
                                 }
                                 else
                                 {
