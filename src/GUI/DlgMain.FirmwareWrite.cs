@@ -48,8 +48,7 @@ namespace gridmodule_configtool.GUI
 
             if (!CanceledByUser)
             {
-               string tmpXml = SML_LibInterface.PDUToXML(PDUList[0]);
-               SetProcParameterRequest request = (SetProcParameterRequest)_SML_Message.DeserializeList(tmpXml)[1].MessageBody[0];
+               SetProcParameterRequest request = (SetProcParameterRequest)_SML_Message.DeserializeList(SML_LibInterface.PDUToXML(PDUList[0]))[1].MessageBody[0];
 
                // Resume only when the device reports the same firmware identity (child 0) and
                // block count (child 1), and its last confirmed block (child 2) lies strictly

@@ -1891,8 +1891,7 @@ namespace gridmodule_configtool.GUI
                                 String byteChars = outputCombVal.Substring(1);
                                 for (int index = 0; index < byteChars.Length; index++)
                                 {
-                                    char c = byteChars[index];
-                                    values.Add(Convert.ToUInt64(c));
+                                    values.Add(Convert.ToUInt64(byteChars[index]));
                                 }
                             }
                             else
@@ -2729,8 +2728,7 @@ namespace gridmodule_configtool.GUI
                                 {
                                     try
                                     {
-                                        string tmp = dgv.Rows[index].Cells[1].Value.ToString();
-                                        val[index] = UInt64.Parse(tmp);
+                                        val[index] = UInt64.Parse(dgv.Rows[index].Cells[1].Value.ToString());
                                         if (val[index] >= (UInt64)lowerbounds[index] && val[index] <= (UInt64)upperbounds[index])
                                         {
                                             possibleValues[index] = true;

@@ -52,11 +52,10 @@ namespace gridmodule_configtool.GUI
                 if (combinations.StartsWith("\\"))
                 {
                     // ASCII
-                    string substr = combinations.Substring(1);
                     // Text form: every character after the backslash counts as one byte, taken by
                     // its character code. Fewer than five characters leaves outputValuesComb too
                     // short, and the table loop below throws on the missing index.
-                    foreach (char ch in substr)
+                    foreach (char ch in combinations.Substring(1))
                     {
                         outputValuesComb.Add(System.Convert.ToUInt64(ch));
                     }
