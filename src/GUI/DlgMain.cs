@@ -113,10 +113,10 @@ namespace gridmodule_configtool.GUI
         private const int PS_ACTIVATIONTIME_MIN = 0;
         private const int PS_ACTIVATIONTIME_MAX = 65535;
         private const string FILETYPE_XML = ".xml";
-        private const string HEXSTART = "0x";
         /// <summary>
         /// Prefix expected on hex-entered values such as the server id.
         /// </summary>
+        private const string HEXSTART = "0x";
         private const string SERVERID_DEFAULT = "0xFFFFFFFFFFFF";
         /// <summary>
         /// Must carry the same value as SERVERID_DEFAULT, twelve hex digits after "0x", so that
