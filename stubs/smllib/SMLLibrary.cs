@@ -16,7 +16,7 @@ namespace smllib
         /// s structure, l list of structures, p list of octet strings (tree path), c choice.
         /// Choice alternatives carry their hex tag in front.
         /// </summary>
-        private static readonly Dictionary<string, string[]> S = new Dictionary<string, string[]>
+        private static readonly Dictionary<string, string[]> Layouts = new Dictionary<string, string[]>
         {
             { "Body", new[] { "100 s OpenRequest", "101 s OpenResponse", "200 s CloseRequest", "201 s CloseResponse",
                 "300 s GetProfilePackRequest", "301 s GetProfilePackResponse", "500 s GetProcParameterRequest",
@@ -50,11 +50,11 @@ namespace smllib
         private static readonly byte[] Esc = { 0x1B, 0x1B, 0x1B, 0x1B };
 
         /// <summary>One decoded SML element: type nibble, data bytes or list items.</summary>
-        private class N
+        private class Element
         {
-            public int T;
-            public byte[] D;
-            public List<N> L;
+            public int Type;
+            public byte[] Data;
+            public List<Element> Items;
         }
 
         public static string Xml2Pdu(string xml)
@@ -124,7 +124,7 @@ namespace smllib
             int s = p, e = 0;
             if (d[p++] != 0x76)
                 throw new FormatException("SML message is no list of 6");
-            N[] f = new N[5];
+            Element[] f = new Element[5];
             for (int i = 0; i < 5; i++)
             {
                 e = p;
@@ -154,8 +154,8 @@ namespace smllib
                     Put(o, Vals.First(v => v != null && v.EndsWith(" " + c.Name.LocalName)), c);
                     break;
                 case 's':
-                    TL(o, 7, S[arg].Length);
-                    foreach (string x in S[arg])
+                    TL(o, 7, Layouts[arg].Length);
+                    foreach (string x in Layouts[arg])
                         Put(o, x, e.Element(x.Split(' ')[1]));
                     break;
                 case 'l':
@@ -171,7 +171,7 @@ namespace smllib
                         Put(o, "o _OctetString", x);
                     break;
                 case 'c':
-                    string alt = S[arg].First(a => a.Split(' ')[2] == c.Name.LocalName);
+                    string alt = Layouts[arg].First(a => a.Split(' ')[2] == c.Name.LocalName);
                     TL(o, 7, 2);
                     Leaf(o, arg == "Body" ? "u4" : "u1", Convert.ToUInt32(alt.Split(' ')[0], 16).ToString());
                     Put(o, alt.Substring(alt.IndexOf(' ') + 1), c);
@@ -221,73 +221,73 @@ namespace smllib
                 o.Add((byte)((i == k - 1 ? type << 4 : 0) | (i > 0 ? 0x80 : 0) | (len >> 4 * i & 15)));
         }
 
-        private static N Read(byte[] b, ref int p)
+        private static Element Read(byte[] b, ref int p)
         {
             int h = b[p++], len = h & 15, k = 1;
-            N n = new N { T = h >> 4 & 7 };
+            Element n = new Element { Type = h >> 4 & 7 };
             while ((h & 0x80) != 0)
             {
                 h = b[p++];
                 len = len << 4 | h & 15;
                 k++;
             }
-            if (n.T == 7)
+            if (n.Type == 7)
             {
-                n.L = new List<N>();
+                n.Items = new List<Element>();
                 for (int i = 0; i < len; i++)
-                    n.L.Add(Read(b, ref p));
+                    n.Items.Add(Read(b, ref p));
                 return n;
             }
             if (len < k || p + len - k > b.Length)
                 throw new FormatException("bad SML type-length field");
-            n.D = new byte[len - k];
-            Array.Copy(b, p, n.D, 0, n.D.Length);
-            p += n.D.Length;
+            n.Data = new byte[len - k];
+            Array.Copy(b, p, n.Data, 0, n.Data.Length);
+            p += n.Data.Length;
             return n;
         }
 
         /// <summary>Turns node n into XML for field spec; fields absent on the wire (0x01) give null.</summary>
-        private static object Get(string spec, N n)
+        private static object Get(string spec, Element n)
         {
             string[] f = spec.Split(' ');
             char k = f[0][0];
             string name = f[1], arg = f.Length > 2 ? f[2] : f[1];
-            if (k != 'v' && n.T == 0 && n.D.Length == 0)
+            if (k != 'v' && n.Type == 0 && n.Data.Length == 0)
                 return null;
-            if ("slpc".IndexOf(k) >= 0 && (n.T != 7 || (k == 's' && n.L.Count != S[arg].Length) || (k == 'c' && n.L.Count != 2)))
+            if ("slpc".IndexOf(k) >= 0 && (n.Type != 7 || (k == 's' && n.Items.Count != Layouts[arg].Length) || (k == 'c' && n.Items.Count != 2)))
                 throw new FormatException("unexpected SML list for " + name);
             switch (k)
             {
                 case 'v':
-                    string[] v = Vals[n.T].Split(' ');
+                    string[] v = Vals[n.Type].Split(' ');
                     return new XElement(name, new XElement(v[1], new XAttribute("Value", Scalar(v[0][0], n))));
                 case 's':
-                    return new XElement(name, S[arg].Select((x, i) => Get(x, n.L[i])));
+                    return new XElement(name, Layouts[arg].Select((x, i) => Get(x, n.Items[i])));
                 case 'l':
-                    XElement l = new XElement(name, n.L.Select(x => Get("s " + arg, x)));
-                    return name == "ChildList" ? new object[] { l, new XElement("ChildListQuantity", n.L.Count) } : (object)l;
+                    XElement l = new XElement(name, n.Items.Select(x => Get("s " + arg, x)));
+                    return name == "ChildList" ? new object[] { l, new XElement("ChildListQuantity", n.Items.Count) } : (object)l;
                 case 'p':
-                    return new XElement(name, new XAttribute("Qty", n.L.Count), new XElement("TreePathStrings", n.L.Select(x => Get("o _OctetString", x))));
+                    return new XElement(name, new XAttribute("Qty", n.Items.Count), new XElement("TreePathStrings", n.Items.Select(x => Get("o _OctetString", x))));
                 case 'c':
-                    ulong tag = ulong.Parse(Scalar('u', n.L[0]));
-                    string alt = S[arg].First(a => Convert.ToUInt64(a.Split(' ')[0], 16) == tag);
-                    return new XElement(name, Get(alt.Substring(alt.IndexOf(' ') + 1), n.L[1]));
+                    ulong tag = ulong.Parse(Scalar('u', n.Items[0]));
+                    string alt = Layouts[arg].First(a => Convert.ToUInt64(a.Split(' ')[0], 16) == tag);
+                    return new XElement(name, Get(alt.Substring(alt.IndexOf(' ') + 1), n.Items[1]));
                 default:
                     return new XElement(name, new XAttribute("Value", Scalar(k, n)));
             }
         }
 
-        private static string Scalar(char k, N n)
+        private static string Scalar(char k, Element n)
         {
-            if (n.T != "o...biu".IndexOf(k) || (k != 'o' && n.D.Length > 8))
-                throw new FormatException("unexpected SML type " + n.T);
+            if (n.Type != "o...biu".IndexOf(k) || (k != 'o' && n.Data.Length > 8))
+                throw new FormatException("unexpected SML type " + n.Type);
             // An empty value comes back as "" (the program skips such values), other text as "\text".
             if (k == 'o')
-                return n.D.Length == 0 ? "" : n.D.All(c => c >= 0x20 && c <= 0x7E) ? "\\" + Encoding.ASCII.GetString(n.D) : "0x" + BitConverter.ToString(n.D).Replace("-", "");
+                return n.Data.Length == 0 ? "" : n.Data.All(c => c >= 0x20 && c <= 0x7E) ? "\\" + Encoding.ASCII.GetString(n.Data) : "0x" + BitConverter.ToString(n.Data).Replace("-", "");
             if (k == 'b')
-                return n.D[0] != 0 ? "true" : "false";
-            ulong u = n.D.Aggregate(0UL, (a, c) => a << 8 | c);
-            int shift = 64 - 8 * n.D.Length;
+                return n.Data[0] != 0 ? "true" : "false";
+            ulong u = n.Data.Aggregate(0UL, (a, c) => a << 8 | c);
+            int shift = 64 - 8 * n.Data.Length;
             return k == 'u' ? u.ToString() : ((long)(u << shift) >> shift).ToString();
         }
 
