@@ -81,7 +81,7 @@ namespace gridmodule_configtool.Tests
             return t.ParameterValue.SMLValue.UnsignedValue.Value;
         }
 
-        /// <summary>Job 1 into a fresh folder; returns the file as the program names it.</summary>
+        /// <summary>Reads the parameter set into a fresh folder; returns the file as the program names it.</summary>
         static string ReadParameterSet(Action<DlgMain> before = null, Action<DlgMain> after = null)
         {
             string folder = Path.Combine(Dir, "ps");

@@ -75,8 +75,8 @@ namespace gridmodule_configtool.Tests
             });
         }
 
-        /// <summary>A job run without warnings: only the edit dialog opened.</summary>
-        static void Job(string node, Action<Control> fill, Action<Control> check)
+        /// <summary>Writes through the node's edit dialog; no warning opens, only that dialog.</summary>
+        static void EditWithoutWarning(string node, Action<Control> fill, Action<Control> check)
         {
             Edit(node, panel => check(panel[0]), fill);
             Assert.Equal("Bearbeiten", Assert.Single(Gui.Seen));
@@ -85,14 +85,14 @@ namespace gridmodule_configtool.Tests
         [Fact]
         public void CapturePeriodIsWrittenAndShown()
         {
-            Job(Resources.node_w_p_MDPCapturePeriod, uc => { Assert.Equal("900", Box(uc).Text); Box(uc).Text = "60"; }, uc => Assert.Equal("60", Box(uc).Text));
+            EditWithoutWarning(Resources.node_w_p_MDPCapturePeriod, uc => { Assert.Equal("900", Box(uc).Text); Box(uc).Text = "60"; }, uc => Assert.Equal("60", Box(uc).Text));
             Assert.Equal(60UL, Unsigned(Resources.node_r_p_MDPCapturePeriod_OBIS));
         }
 
         [Fact]
         public void SoftstartDelaysPhasesAndVoltageLevelAreWrittenAndShown()
         {
-            Job(Resources.node_w_fim_Softstart, uc =>
+            EditWithoutWarning(Resources.node_w_fim_Softstart, uc =>
             {
                 Assert.Equal(new[] { "30", "60", "3" }, Values(uc));
                 SetValues(uc, "10", "20", "2");
@@ -106,7 +106,7 @@ namespace gridmodule_configtool.Tests
         public void OutputEncodingIsWrittenAndShown()
         {
             // Controls[1] is the EEG button, Controls[0] the binary one.
-            Job(Resources.node_w_fim_OutputEncoding, uc =>
+            EditWithoutWarning(Resources.node_w_fim_OutputEncoding, uc =>
             {
                 Assert.True(((RadioButton)uc.Controls[0].Controls[1]).Checked);
                 ((RadioButton)uc.Controls[0].Controls[0]).Checked = true;
@@ -117,21 +117,21 @@ namespace gridmodule_configtool.Tests
         [Fact]
         public void DebounceTimeIsWrittenAndShown()
         {
-            Job(Resources.node_w_fim_DebounceTimeInputSignal, uc => { Assert.Equal("10", Box(uc).Text); Box(uc).Text = "120"; }, uc => Assert.Equal("120", Box(uc).Text));
+            EditWithoutWarning(Resources.node_w_fim_DebounceTimeInputSignal, uc => { Assert.Equal("10", Box(uc).Text); Box(uc).Text = "120"; }, uc => Assert.Equal("120", Box(uc).Text));
             Assert.Equal(120UL, Unsigned(Resources.node_r_fim_DebounceTimeInputSignal_OBIS));
         }
 
         [Fact]
         public void BridgingTimeoutUpTo255IsWrittenAndShown()
         {
-            Job(Resources.node_w_fim_TimeoutBridgingMode, uc => { Assert.Equal("60", Box(uc).Text); Box(uc).Text = "200"; }, uc => Assert.Equal("200", Box(uc).Text));
+            EditWithoutWarning(Resources.node_w_fim_TimeoutBridgingMode, uc => { Assert.Equal("60", Box(uc).Text); Box(uc).Text = "200"; }, uc => Assert.Equal("200", Box(uc).Text));
             Assert.Equal(200UL, Unsigned(Resources.node_r_fim_TimeoutBridgingMode_OBIS));
         }
 
         [Fact]
         public void EEGSoftstartIsWrittenAndShown()
         {
-            Job(Resources.node_w_fim_EEG_Softstart, uc => { Assert.Equal(new[] { "3", "0", "2", "1" }, Values(uc)); SetValues(uc, "1", "2", "3", "0"); },
+            EditWithoutWarning(Resources.node_w_fim_EEG_Softstart, uc => { Assert.Equal(new[] { "3", "0", "2", "1" }, Values(uc)); SetValues(uc, "1", "2", "3", "0"); },
                 uc => Assert.Equal(new[] { "1", "2", "3", "0" }, Values(uc)));
             Assert.Equal(new ulong[] { 1, 2, 3, 0 }, new[] { Resources.node_r_fim_EEG_APLDefault_OBIS, Resources.node_r_fim_EEG_RPCDefault_OBIS,
                 Resources.node_r_fim_EEG_SoftstartFirstAPL_OBIS, Resources.node_r_fim_EEG_SoftstartRPC_OBIS }.Select(Unsigned));
@@ -141,7 +141,7 @@ namespace gridmodule_configtool.Tests
         public void BinarySoftstartOutputsAreWrittenAndShown()
         {
             Communication.SendReceiveSMLMessage(_SML_Message.Build_SetProcParameterRequest(Resources.node_r_fim_OutputEncoding_OBIS, 1UL));
-            Job(Resources.node_w_fim_bin_Softstart, sc =>
+            EditWithoutWarning(Resources.node_w_fim_bin_Softstart, sc =>
             {
                 DataGridView outputs = Grid(((SplitContainer)sc).Panel1.Controls[0]), combinations = Grid(((SplitContainer)sc).Panel2.Controls[0]);
                 // 136: output 4 and the power-down flag; combination 1 is 0x02: output 2.
@@ -165,7 +165,7 @@ namespace gridmodule_configtool.Tests
         [Fact]
         public void VoltageQualityThresholdsAndTimesAreWrittenAndShown()
         {
-            Job(Resources.node_w_pq_SettingsCurrentQuality, uc =>
+            EditWithoutWarning(Resources.node_w_pq_SettingsCurrentQuality, uc =>
             {
                 Assert.Equal(new[] { "15", "10", "-10", "-15", "70", "5", "60", "30", "120" }, Values(uc));
                 SetValues(uc, "18", null, null, "-18", null, "7", null, null, "300");
@@ -176,7 +176,7 @@ namespace gridmodule_configtool.Tests
         [Fact]
         public void PhaseAngleLimitsAndTimeAreWrittenAndShown()
         {
-            Job(Resources.node_w_pq_ThreshPhaseAngles, uc =>
+            EditWithoutWarning(Resources.node_w_pq_ThreshPhaseAngles, uc =>
             {
                 Assert.Equal(new[] { "-30", "30", "-35", "35", "-40", "40", "10" }, Values(uc));
                 SetValues(uc, "-60", "60", null, null, null, null, "20");
@@ -187,7 +187,7 @@ namespace gridmodule_configtool.Tests
         [Fact]
         public void OvercurrentThresholdsAndTimeAreWrittenAndShown()
         {
-            Job(Resources.node_w_pq_ThreshOvercurrents, uc =>
+            EditWithoutWarning(Resources.node_w_pq_ThreshOvercurrents, uc =>
             {
                 Assert.Equal(new[] { "80", "80", "80", "50", "10" }, Values(uc));
                 SetValues(uc, "90", null, null, "40", "15");
