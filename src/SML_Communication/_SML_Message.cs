@@ -152,7 +152,7 @@ namespace gridmodule_configtool.SML_Communication
             }
             // Convert string to child list that includes quantity.
 
-            int number = 0;
+            int position = 0;
             // Each pass turns one <ChildList> into <ChildList Qty="n">, where n comes from the
             // sibling <ChildListQuantity> at the same indentation, and that sibling element is
             // then removed. Example: a ChildListQuantity of 3 gives Qty="3".
@@ -162,22 +162,22 @@ namespace gridmodule_configtool.SML_Communication
             // identical indentation. Otherwise the IndexOf lookups return -1 and Substring throws.
             while (str.IndexOf(CHILDLIST_WITHOUT_QTY) != -1)
             {
-                number = str.IndexOf(CHILDLIST_WITHOUT_QTY);
-                str = str.Remove(number, CHILDLIST_WITHOUT_QTY.Length);
-                str = str.Insert(number, string.Format(CHILDLIST_QTY, 0));
+                position = str.IndexOf(CHILDLIST_WITHOUT_QTY);
+                str = str.Remove(position, CHILDLIST_WITHOUT_QTY.Length);
+                str = str.Insert(position, string.Format(CHILDLIST_QTY, 0));
                 // The text from the line break before the placeholder up to the tag is its
                 // indentation. The sibling quantity is found by searching for that same prefix.
                 tempString = str.Substring(str.Substring(0, str.IndexOf(CHILDLIST_QTY_ZERO)).LastIndexOf(Environment.NewLine));
                 tempString = tempString.Substring(0, tempString.IndexOf(CHILDLIST_QTY_ZERO));
-                number = str.IndexOf(tempString + CHILDLIST_QTY_STARTTAG);
-                tempString = str.Substring(number);
+                position = str.IndexOf(tempString + CHILDLIST_QTY_STARTTAG);
+                tempString = str.Substring(position);
                 tempString = tempString.Substring(0, tempString.IndexOf(CHILDLIST_QTY_ENDTAG));
                 // Only one Qty="0" placeholder exists at a time, because each pass converts a
                 // single ChildList, so this Replace touches just the current one.
                 str = str.Replace(CHILDLIST_QTY_ZERO, string.Format(CHILDLIST_QTY, tempString.Substring(tempString.LastIndexOf(">") + 1)));
                 // Removes the ChildListQuantity element, including its indentation prefix and end
                 // tag.
-                str = str.Remove(number, tempString.Length + CHILDLIST_QTY_ENDTAG.Length);
+                str = str.Remove(position, tempString.Length + CHILDLIST_QTY_ENDTAG.Length);
             }
             return str;
         }
@@ -581,10 +581,10 @@ namespace gridmodule_configtool.SML_Communication
             setRequest.ServerId.Value = gridmodule_configtool.Utilities.Settings.Instance.ServerID_Access;
             setRequest.ParameterTreePath.Qty = 1;
 
-            _OctetString obj1 = new _OctetString();
-            obj1.Value = obisCodeParent;
+            _OctetString objCodeParent = new _OctetString();
+            objCodeParent.Value = obisCodeParent;
 
-            setRequest.ParameterTreePath.TreePathStrings.Add(obj1);
+            setRequest.ParameterTreePath.TreePathStrings.Add(objCodeParent);
             setRequest.ParameterTree.ParameterName.Value = obisCodeParent;
             setRequest.ParameterTree.ParameterValue = null;
             // The child count is taken from the list as given, including duplicates.
@@ -621,10 +621,10 @@ namespace gridmodule_configtool.SML_Communication
             setRequest.ServerId.Value = gridmodule_configtool.Utilities.Settings.Instance.ServerID_Access;
             setRequest.ParameterTreePath.Qty = 1;
 
-            _OctetString obj1 = new _OctetString();
-            obj1.Value = obisCode;
+            _OctetString objCode = new _OctetString();
+            objCode.Value = obisCode;
 
-            setRequest.ParameterTreePath.TreePathStrings.Add(obj1);
+            setRequest.ParameterTreePath.TreePathStrings.Add(objCode);
             setRequest.ParameterTree.ParameterName.Value = obisCode;
 
             setMessage.MessageBody = new List<SML_Body>();
@@ -650,13 +650,13 @@ namespace gridmodule_configtool.SML_Communication
             setRequest.ServerId.Value = gridmodule_configtool.Utilities.Settings.Instance.ServerID_Access;
             setRequest.ParameterTreePath.Qty = 2;
 
-            _OctetString obj1 = new _OctetString();
-            _OctetString obj2 = new _OctetString();
-            obj1.Value = obisCodeParent;
-            obj2.Value = obisCodeChild;
+            _OctetString objCodeParent = new _OctetString();
+            _OctetString objCodeChild = new _OctetString();
+            objCodeParent.Value = obisCodeParent;
+            objCodeChild.Value = obisCodeChild;
 
-            setRequest.ParameterTreePath.TreePathStrings.Add(obj1);
-            setRequest.ParameterTreePath.TreePathStrings.Add(obj2);
+            setRequest.ParameterTreePath.TreePathStrings.Add(objCodeParent);
+            setRequest.ParameterTreePath.TreePathStrings.Add(objCodeChild);
             setRequest.ParameterTree.ParameterName.Value = obisCodeChild;
 
             setMessage.MessageBody = new List<SML_Body>();
