@@ -185,7 +185,7 @@ namespace gridmodule_configtool.GUI
                                     // the first open request gets 1 and the block's first message
                                     // gets 3, leaving 2 unused.
                                     _index--;
-                                    _SML_Message _tmpSMLMessage = _SML_Message.Build_OpenRequest(_index);
+                                    _SML_Message _openCloseMessage = _SML_Message.Build_OpenRequest(_index);
                                     _index++;
                                     _index++;
 
@@ -193,7 +193,7 @@ namespace gridmodule_configtool.GUI
                                     // message, so this line only affects default tags that the
                                     // password insert could have brought back.
                                     SMLMessages[i] = SMLMessages[i].Replace(SERVERID_TAG_DEFAULT, string.Format(SERVERID_TAG_TEMPLATE, Settings.Instance.ServerID_Access));
-                                    SMLMessages[i] = _SML_Message.Serialize(_tmpSMLMessage) + Environment.NewLine + Environment.NewLine + SMLMessages[i];
+                                    SMLMessages[i] = _SML_Message.Serialize(_openCloseMessage) + Environment.NewLine + Environment.NewLine + SMLMessages[i];
                                     // j + i < i + FWBlocksCount is the same test as j <
                                     // FWBlocksCount, and the second test stops the last block when
                                     // the list runs out. Each message is appended to
@@ -220,10 +220,10 @@ namespace gridmodule_configtool.GUI
                                     // moves up by two. With FWBlocksCount 4 the first block uses 1
                                     // and 3 to 6, its close request gets 7, and the next open
                                     // request gets 8.
-                                    _tmpSMLMessage = _SML_Message.Build_CloseRequest(_index);
+                                    _openCloseMessage = _SML_Message.Build_CloseRequest(_index);
                                     _index++;
                                     _index++;
-                                    SMLMessages[i] += _SML_Message.Serialize(_tmpSMLMessage);
+                                    SMLMessages[i] += _SML_Message.Serialize(_openCloseMessage);
 
                                     // String has to be converted back into a byte array,
                                     // because of \r\n additions at the ends of XML lines, which is not expected by at the GridModule.
