@@ -116,7 +116,7 @@ namespace gridmodule_configtool.Utilities
 
                 if (instance.Handshake == null)
                 {
-                    instance.Handshake = "Request to Send";
+                    instance.Handshake = Properties.Resources.com_Handshake_RTS;
                 }
 
                 if (instance.FWBlocksCount < 1)
